@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// No behaviour of its own beyond View.
+/// </summary>
+public class BattleView : View
+{
+	
+}

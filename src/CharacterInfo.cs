@@ -1,0 +1,189 @@
+using UnityEngine;
+
+[System.Serializable]
+public class AtkStateData
+{
+    public float spdMax;
+
+    /// <summary>
+    /// PlaySound finds clips by this index. If no soundData entry has it, nothing plays.
+    /// </summary>
+    public SoundIndex atkSound;
+
+    public float friction;
+    public float moveTime;
+    public float endTime;
+    public float changeTime;
+}
+
+/// <summary>
+/// Loaded from Resources under CharacterInfo/, one asset per entry of a fighter's level data.
+/// </summary>
+public class CharacterInfo : ScriptableObject
+{
+    public string fighterName;
+    public string animatorController;
+
+    public int maxHP;
+    public int def;
+    public float maxKI;
+
+    public Vector2 moveSpd;
+
+    public Color kiColor;
+    public Color ghostColor;
+
+    public NormalMoveData normalMoveData;
+    public UltimateMoveData ultimateMoveData;
+    public SuperMoveData superMoveData;
+    public ChargeEnergyData chargeEnergyData;
+    public AtkStateData[] atkData;
+    public CounterStateData counterStateData;
+    public DashStateData dashStateData;
+
+    public HitData[] hitDataList;
+    
+    /// <summary>
+    /// Order sets AudioHandle's source slots. LoadAudio swaps by position, so later levels must not
+    /// list more entries than the first.
+    /// </summary>
+    public SoundData[] soundData;
+}
+
+[System.Serializable]
+public class ChargeEnergyData
+{
+    public float recoverySpd;
+    public float waitTime;
+    public float tranformTime;
+}
+
+[System.Serializable]
+public class CommonParticleEffect
+{
+    public Transform prefab;
+    public Vector3 offset;
+}
+[System.Serializable]
+public class CounterStateData
+{
+    public float spd;
+    public float moveTime;
+    public float friction;
+    public float endTime;
+    public float counterTime;
+
+    public Projectile[] projectile;
+    public ParticleEffect[] particleFx;
+}
+
+[System.Serializable]
+public class DashStateData
+{
+    public float waitTime;
+    public float changeTime;
+    public float endTime;
+    public float kiCost;
+}
+
+[System.Serializable]
+public class GuardStateData
+{
+    public SoundIndex hitSound;
+    public Transform hitPrefab;
+}
+
+[System.Serializable]
+public class HitData
+{
+    public HitDataIndexName index;
+
+    public HitType hitType;
+    public HitDirection hitDirection;
+
+    public int dame;
+    
+    public Transform hitFx;
+    public SoundIndex hitSound;
+    
+    public float pushForce;
+    public float friction;
+    public float stunTime;
+    public float moveTime;
+
+    public bool canCounter;
+    public bool canBreakBlock;
+}
+
+[System.Serializable]
+public class NormalMoveData
+{
+    public Projectile projectile;
+    public ParticleEffect particleFx;
+
+    public float endTime;
+    public float kiCost;
+}
+
+[System.Serializable]
+public class ParticleEffect
+{
+    public Transform prefab;
+    public float timeCreate;
+    public Vector3 offset;
+
+    public bool isAutoDestroy;
+}
+
+[System.Serializable]
+public class Projectile
+{
+    public Transform prefab;
+    public float timeCreate;
+    public Vector3 offset;
+
+    public bool isAutoDestroy;
+}
+
+[System.Serializable]
+public class SoundData
+{
+    public SoundIndex soundIndex;
+    public AudioClip clip;
+
+    public bool isLoop;
+    /// <summary>
+    /// Range only limits the Inspector slider. Values set from code are not clamped.
+    /// </summary>
+    [Range(0f, 1f)] public float volume = 0.7f;
+    [Range(0.5f, 1.5f)] public float pitch = 1f;
+}
+
+
+[System.Serializable]
+public class SuperMoveData
+{
+    public SoundIndex pushSound;
+    public SoundIndex atkSound;
+    
+    public float moveTime;
+    public float endMoveTime;
+    public float endAtkTime;
+
+    public float spdMax;
+    public float friction;
+}
+
+[System.Serializable]
+public class UltimateMoveData
+{
+    public Projectile projectile;
+    public ParticleEffect[] prepareFx;
+    public ParticleEffect[] auraFx;
+
+    public float endTime;
+    public float chargeEnergyTime;
+
+    public float pushSpeed;
+    public float kiCost;
+}

@@ -1,0 +1,13 @@
+/// <summary>
+/// One selectable battle map row.
+/// </summary>
+[System.Serializable]
+public class ConfigBattleMapRecord {
+    public int id;
+    public string name;
+    public string prefab;
+}
+
+public class ConfigBattleMap : BNDataTable<ConfigBattleMapRecord> {
+    
+}

@@ -1,0 +1,20 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class MessageDialog : BaseDialog 
+{
+	public Text msg;
+	
+	/// <summary>
+	/// Needs MessageDialogParams; a null or other parameter throws on the text assignment.
+	/// </summary>
+	public override void Setup(DialogParams dialogParams){
+        MessageDialogParams param = dialogParams as MessageDialogParams;
+		msg.text = param.msg;
+	}
+
+	public void OnBack(){
+		SingletonMono<AudioManager>.I.PlaySound (MenuSoundIndex.CLICK);
+		DialogManager.Hide ();
+	}
+}

@@ -91,7 +91,28 @@ public class FingerBeam : BaseSkill {
         currentMaterial.mainTextureScale = new Vector2(currentLocalScale.x, 1);
     }
 
+    /// <summary>
+    /// Overlap test over the whole beam, like Kameha's; each fighter hitbox takes the
+    /// ULTIMATE_MOVE_0 hit once per shot.
+    /// </summary>
     void CheckHit() {
+        Vector3 center = (startPoint.position + endPoint.position) / 2f;
+        Vector2 boxSize = new Vector2(Vector3.Distance(startPoint.position, endPoint.position), height);
+        RaycastHit2D[] hits = Physics2D.BoxCastAll(center, boxSize, startPoint.eulerAngles.z, Vector2.zero, 0, targetMask);
+
+        for (int i = 0; i < hits.Length; i++) {
+            HitboxArea hitBox = hits[i].collider.GetComponent<HitboxArea>();
+
+            if (hitBox == null || hitedId.Contains(hitBox.GetInstanceID())) {
+                continue;
+            }
+
+            hitedId.Add(hitBox.GetInstanceID());
+            HitData hitData = owner.GetHitData(HitDataIndexName.ULTIMATE_MOVE_0);
+            hitBox.parent.OnGetHit(hitData, hits[i].point);
+            Transform tmpObj = owner.effectSpam.SpawnPrefab(hitData.hitFx);
+            tmpObj.position = hits[i].point;
+        }
     }
 
     void OnDrawGizmos() {

@@ -60,6 +60,7 @@ public class ViewManager : SingletonMono<ViewManager>
         viewDictionary[ViewIndex.RewardView] = "RewardView";
         viewDictionary[ViewIndex.IAPShopView] = "IAPShopView";
         viewDictionary[ViewIndex.TutorialView] = "TutorialView";
+        viewDictionary[ViewIndex.UnlockFighterView] = "UnlockFighterView";
 
         viewPool = PoolManager.Pools["ViewManager"];
 

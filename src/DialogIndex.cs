@@ -1,0 +1,8 @@
+public enum DialogIndex
+{
+    None,
+    MessageDialog,
+    ExitGameDialog,
+    DailyLoginDialog,
+    BuyZeniDialog
+}

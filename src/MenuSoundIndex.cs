@@ -1,0 +1,7 @@
+public enum MenuSoundIndex
+{
+    CLICK,
+    BACK,
+    CHOOSE,
+    PICK
+}

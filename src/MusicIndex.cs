@@ -1,0 +1,11 @@
+/// <summary>
+/// Index into AudioManager.musics.
+/// </summary>
+public enum MusicIndex
+{
+    MAIN,
+    ARCADE,
+    VERUS,
+    PREPARE,
+    BATTLE
+}

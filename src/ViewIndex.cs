@@ -1,0 +1,19 @@
+public enum ViewIndex
+{
+    None,
+    EmptyView,
+    MenuView,
+    ArcadeView,
+    VersusView,
+    PrepareFightView,
+    SettingView,
+    CreditView,
+    PauseView,
+    HelpView,
+    SelectModeView,
+    ShopView,
+    RewardView,
+    IAPShopView,
+    TutorialView,
+    UnlockFighterView
+}

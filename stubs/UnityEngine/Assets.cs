@@ -1,0 +1,110 @@
+// Stand-in for the Unity engine's asset and rendering types: ScriptableObject, Sprite, Texture2D, AudioClip, Material,
+// Renderer/SpriteRenderer and AudioSource (plain replacement written for this project; not Unity's code). Nothing is drawn or heard:
+// each keeps the state the game sets and reads.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public class ScriptableObject : Object { }
+
+    public class Texture2D : Object
+    {
+        public int width { get; internal set; }
+        public int height { get; internal set; }
+    }
+
+    public class Sprite : Object
+    {
+        public Rect rect { get; internal set; }
+        public Texture2D texture { get; internal set; }
+    }
+
+    public class AudioClip : Object
+    {
+        /// <summary>Seconds.</summary>
+        public float length { get; internal set; }
+    }
+
+    public class Material : Object
+    {
+        readonly Dictionary<string, Vector2> offsets = new Dictionary<string, Vector2>(), scales = new Dictionary<string, Vector2>();
+
+        public Vector2 mainTextureOffset { get => Get(offsets, Vector2.zero); set => offsets["_MainTex"] = value; }
+        public Vector2 mainTextureScale { get => Get(scales, Vector2.one); set => scales["_MainTex"] = value; }
+        public void SetTextureOffset(string name, Vector2 value) => offsets[name] = value;
+
+        static Vector2 Get(Dictionary<string, Vector2> d, Vector2 fallback) => d.TryGetValue("_MainTex", out Vector2 v) ? v : fallback;
+    }
+
+    public class Renderer : Component
+    {
+        bool m_Enabled = true;
+        int m_SortingOrder;
+        [NonSerialized] Material instance;
+
+        public bool enabled { get => m_Enabled; set => m_Enabled = value; }
+        public int sortingOrder { get => m_SortingOrder; set => m_SortingOrder = value; }
+
+        /// <summary>This renderer's own material (made on first use, as Unity copies it for the renderer).</summary>
+        public Material material
+        {
+            get => instance ?? (instance = new Material { name = name + " (Instance)" });
+            set => instance = value;
+        }
+    }
+
+    public class SpriteRenderer : Renderer
+    {
+        Sprite m_Sprite;
+        Color m_Color = Color.white;
+        bool m_FlipX;
+
+        public Sprite sprite { get => m_Sprite; set => m_Sprite = value; }
+        public Color color { get => m_Color; set => m_Color = value; }
+        public bool flipX { get => m_FlipX; set => m_FlipX = value; }
+    }
+
+    /// <summary>Silent: it keeps the playing state. A clip that does not loop stops once its length has passed
+    /// (real time, scaled by pitch).</summary>
+    public class AudioSource : Behaviour
+    {
+        AudioClip m_Clip;
+        float m_Volume = 1f, m_Pitch = 1f;
+        bool m_Loop;
+        [NonSerialized] bool playing, paused;
+        [NonSerialized] double startedAt, playedBefore;
+
+        public AudioClip clip { get => m_Clip; set => m_Clip = value; }
+        public float volume { get => m_Volume; set => m_Volume = Mathf.Clamp01(value); }
+        public float pitch { get => m_Pitch; set => m_Pitch = value; }
+        public bool loop { get => m_Loop; set => m_Loop = value; }
+
+        public bool isPlaying
+        {
+            get
+            {
+                if (!playing || paused || m_Clip == null) return false;
+                if (m_Loop || m_Pitch == 0) return true;
+                return (playedBefore + Time.realTime - startedAt) * Math.Abs(m_Pitch) < m_Clip.length;
+            }
+        }
+
+        public void Play() { playing = true; paused = false; playedBefore = 0; startedAt = Time.realTime; }
+        public void Stop() { playing = false; paused = false; }
+
+        public void Pause()
+        {
+            if (!playing || paused) return;
+            paused = true;
+            playedBefore += Time.realTime - startedAt;
+        }
+
+        public void UnPause()
+        {
+            if (!paused) return;
+            paused = false;
+            startedAt = Time.realTime;
+        }
+    }
+}

@@ -1,0 +1,139 @@
+// Stand-in for the Unity engine's Mathf, Random, Time, Input/KeyCode, Debug, Application, AndroidJavaClass and inspector attributes (plain replacement written for this project; not Unity's code).
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public static class Mathf
+    {
+        public static float Abs(float v) => Math.Abs(v);
+        public static float Max(float a, float b) => a > b ? a : b;
+        public static float Clamp(float v, float min, float max) => v < min ? min : v > max ? max : v;
+        public static int Clamp(int v, int min, int max) => v < min ? min : v > max ? max : v;
+        public static float Clamp01(float v) => Clamp(v, 0f, 1f);
+        public static float Sin(float v) => (float)Math.Sin(v);
+    }
+
+    /// <summary>Seedable random numbers (System.Random underneath).</summary>
+    public static class Random
+    {
+        static System.Random rng = new System.Random(0);
+
+        public static void InitState(int seed) { rng = new System.Random(seed); }
+        /// <summary>min inclusive, max exclusive; min when max &lt;= min.</summary>
+        public static int Range(int min, int max) => max <= min ? min : rng.Next(min, max);
+        /// <summary>Both ends inclusive.</summary>
+        public static float Range(float min, float max) => min + (max - min) * value;
+        public static float value => rng.Next(0, 0x1000001) / (float)0x1000000;
+    }
+
+    public static class Time
+    {
+        internal const double FrameTime = 1.0 / 60.0;
+        internal static double scaledTime, realTime;
+        static float scale = 1f;
+
+        public static float deltaTime { get; internal set; }
+        public static float time => (float)scaledTime;
+        public static float timeScale
+        {
+            get => scale;
+            set => scale = value < 0 ? 0 : value;
+        }
+
+        internal static void Reset() { scaledTime = realTime = 0; scale = 1f; deltaTime = 0; }
+
+        internal static void Advance()
+        {
+            deltaTime = (float)(FrameTime * scale);
+            realTime += FrameTime;
+            scaledTime += FrameTime * scale;
+        }
+    }
+
+    public enum KeyCode
+    {
+        None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
+        Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
+        A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
+        UpArrow = 273, DownArrow, RightArrow, LeftArrow,
+        RightShift = 303, LeftShift
+    }
+
+    /// <summary>Key state set by the host through Engine.SetKey.</summary>
+    public static class Input
+    {
+        static readonly HashSet<KeyCode> held = new HashSet<KeyCode>(), pendingDown = new HashSet<KeyCode>(), pendingUp = new HashSet<KeyCode>();
+        static readonly HashSet<KeyCode> down = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
+
+        /// <summary>Held, or pressed since the last frame began (a press and release between two frames still counts).</summary>
+        public static bool GetKey(KeyCode key) => held.Contains(key) || down.Contains(key);
+        public static bool GetKeyDown(KeyCode key) => down.Contains(key);
+        public static bool GetKeyUp(KeyCode key) => up.Contains(key);
+
+        internal static void Set(KeyCode key, bool isDown)
+        {
+            if (isDown && held.Add(key)) pendingDown.Add(key);
+            if (!isDown && held.Remove(key)) pendingUp.Add(key);
+        }
+
+        internal static void BeginFrame()
+        {
+            down.Clear(); up.Clear();
+            down.UnionWith(pendingDown); up.UnionWith(pendingUp);
+            pendingDown.Clear(); pendingUp.Clear();
+        }
+
+        internal static void EndFrame() { down.Clear(); up.Clear(); }
+
+        internal static void Reset() { held.Clear(); pendingDown.Clear(); pendingUp.Clear(); EndFrame(); }
+    }
+
+    /// <summary>Writes to the console and to Engine.Log.</summary>
+    public static class Debug
+    {
+        public static void Log(object message) => Engine.Write(Convert.ToString(message));
+        public static void LogFormat(string format, params object[] args) => Log(string.Format(format, args));
+        public static void LogWarning(object message) => Engine.Write("[Warning] " + message);
+        public static void LogError(object message) => Engine.Write("[Error] " + message);
+        public static void LogException(Exception e) => Engine.Write("[Exception] " + e);
+    }
+
+    public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
+
+    public static class Application
+    {
+        public static string version => "1.0";
+        public static string persistentDataPath { get; internal set; } = "";
+        // host control: the host sets the connection state the game sees.
+        public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
+        public static void Quit() { Engine.QuitRequested = true; }
+    }
+
+    /// <summary>The phone's SDK bridge; here every call is only logged.</summary>
+    public class AndroidJavaClass
+    {
+        readonly string className;
+        public AndroidJavaClass(string className) { this.className = className; }
+
+        public void CallStatic(string methodName, params object[] args) =>
+            Debug.Log($"[AndroidJavaClass] {className}.{methodName}({string.Join(", ", args ?? new object[0])})");
+    }
+
+    public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
+
+    [AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
+    [AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
+    [AttributeUsage(AttributeTargets.Field)]
+    public sealed class RangeAttribute : Attribute
+    {
+        public readonly float min, max;
+        public RangeAttribute(float min, float max) { this.min = min; this.max = max; }
+    }
+    [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
+    public sealed class HeaderAttribute : Attribute
+    {
+        public readonly string header;
+        public HeaderAttribute(string header) { this.header = header; }
+    }
+}

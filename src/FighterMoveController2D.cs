@@ -7,12 +7,14 @@ using UnityEngine;
 public class FighterMoveController2D : MonoBehaviour
 {
     public float dashDistance = 50f;
+    public float minGap = 40f;
 
     [HideInInspector] public Vector2 velocity;
     [HideInInspector] public bool becameGroundedThisFrame;
 
     Transform _trans;
     MapInfo _map;
+    BaseCharacter _fighter;
 
     public bool isGrounded
     {
@@ -22,6 +24,7 @@ public class FighterMoveController2D : MonoBehaviour
     void Awake()
     {
         _trans = transform;
+        _fighter = GetComponent<BaseCharacter>();
         _map = GameObject.FindGameObjectWithTag("MAP").GetComponent<MapInfo>();
     }
 
@@ -37,10 +40,18 @@ public class FighterMoveController2D : MonoBehaviour
     }
 
     /// <summary>
-    /// The attack lunge: same bounds as move.
+    /// The attack lunge: like move, but it stops minGap short of the opponent instead of passing
+    /// through.
     /// </summary>
     public void moveATK(Vector2 delta)
     {
+        Vector2 toOpponent = _fighter._oppenent._trans.position - _trans.position;
+
+        if (Vector2.Dot(delta, toOpponent) > 0f && delta.magnitude > toOpponent.magnitude - minGap)
+        {
+            delta = delta.normalized * Mathf.Max(0f, toOpponent.magnitude - minGap);
+        }
+
         move(delta);
     }
 

@@ -1,5 +1,6 @@
 // Stand-in for the DOTween tweening library (DG.Tweening) (plain replacement written for this project; not DOTween's code).
-// Tweens advance once a frame (Engine.Step) by the scaled frame time, end exactly on their target value and then call OnComplete. A tween whose target is destroyed is dropped.
+// Tweens advance once a frame (Engine.Step) by the scaled frame time, end exactly on their target value and then
+// call OnComplete. A tween whose target is destroyed is dropped.
 using System;
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,5 +1,5 @@
-// Host controls for the engine stand-in: Unity has no names for these (plain code written for this project; not Unity's code).
-// Engine also holds the world the stand-in runs: the objects, the frame loop, coroutines, deferred destroys and scene loads.
+// Stand-in for the Unity engine's player loop: the world's objects, frames, messages, coroutines, deferred destroys and
+// scene loads, with the host controls Unity has no names for (plain code written for this project; not Unity's code).
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,4 +1,4 @@
-// Stand-in for Unity's UI components Graphic, Text, Image, Selectable and Button (plain replacement written for this project; not Unity's code).
+// Stand-in for Unity's UI components Graphic, Text, Image and Button (plain replacement written for this project; not Unity's code).
 // Nothing is drawn: each keeps what the game sets. Adding one gives the object a RectTransform.
 using UnityEngine.Events;
 

@@ -72,17 +72,13 @@ public static class HostApp
     /// </summary>
     static GameObject UiPrefab(string name)
     {
-        Type t = typeof(View).Assembly.GetType(name);
-        var go = new GameObject(name);
-        go.AddComponent<RectTransform>();
-        if (typeof(BaseDialog).IsAssignableFrom(t)) Build.Child<RectTransform>(go.transform, "Content");
-        Component c = go.AddComponent(t);
-        Build.Fill(c);
-        foreach (MethodInfo m in t.GetMethods(BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly))
+        Component c = Build.Filled(typeof(View).Assembly.GetType(name));
+        if (c is BaseDialog) Build.Child<RectTransform>(c.transform, "Content");
+        foreach (MethodInfo m in c.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly))
         {
             if (!m.Name.StartsWith("On") || m.GetParameters().Length > 1) continue;
             string handler = m.Name;
-            Transform home = buttonHome.TryGetValue(handler, out string field) ? go.transform.Find(field) : go.transform;
+            Transform home = buttonHome.TryGetValue(handler, out string field) ? c.transform.Find(field) : c.transform;
             if (m.GetParameters().Length == 0)
                 Build.Child<Button>(home, handler).onClick.AddPersistentListener(() => c.SendMessage(handler));
             else
@@ -92,7 +88,7 @@ public static class HostApp
                     Build.Child<Button>(home, handler).onClick.AddPersistentListener(() => c.SendMessage(handler, value));
                 }
         }
-        return go;
+        return c.gameObject;
     }
 
     public static string Execute(string commandLine)

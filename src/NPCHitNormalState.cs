@@ -33,7 +33,11 @@ public class NPCHitNormalState : BasicState {
 
 	public override void ReloadState(ReloadStateParam reloadData = null)
 	{
-		StartHit();
+		// a hit that kills has already put the fighter in its dead state
+		if (!_parent.isDead)
+		{
+			StartHit();
+		}
 	}
 
 	void StartHit()

@@ -22,7 +22,11 @@ public class PlayerHitNormalState : BasicState
     }
     public override void ReloadState(ReloadStateParam reloadData = null)
     {
-        StartHit();
+        // A hit that kills has already put the fighter in its dead state.
+        if (!_parent.isDead)
+        {
+            StartHit();
+        }
     }
     void StartHit()
     {

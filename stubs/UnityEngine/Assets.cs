@@ -8,16 +8,11 @@ namespace UnityEngine
 {
     public class ScriptableObject : Object { }
 
-    public class Texture2D : Object
-    {
-        public int width { get; internal set; }
-        public int height { get; internal set; }
-    }
+    public class Texture2D : Object { }
 
     public class Sprite : Object
     {
         public Rect rect { get; internal set; }
-        public Texture2D texture { get; internal set; }
     }
 
     public class AudioClip : Object

@@ -29,6 +29,7 @@ namespace UnityEngine
             pendingDestroys.Clear();
             scenes.Clear();
             pendingScene = -1; loading = 0;
+            SceneManagement.SceneManager.activeIndex = -1;
             BuildingAssets = false;
             Frame = 0;
             QuitRequested = false;

@@ -61,7 +61,7 @@ namespace UnityEngine
             string file = Path.Combine(Root, path);
             Object asset = null;
             if (File.Exists(file + ".json")) asset = FromJson(JObject.Parse(File.ReadAllText(file + ".json")), path);
-            else if (File.Exists(file + ".png")) asset = FromPng(file + ".png", texture, path);
+            else if (File.Exists(file + ".png")) asset = FromPng(file + ".png", texture);
             else if (File.Exists(file + ".wav")) asset = new AudioClip { length = WavLength(File.ReadAllBytes(file + ".wav")) };
             else if (File.Exists(file + ".ogg")) asset = new AudioClip { length = OggLength(File.ReadAllBytes(file + ".ogg")) };
             if (asset != null) asset.name = Path.GetFileName(path);
@@ -135,7 +135,7 @@ namespace UnityEngine
             return found;
         }
 
-        static Object FromPng(string file, bool texture, string path)
+        static Object FromPng(string file, bool texture)
         {
             byte[] b = File.ReadAllBytes(file);
             int w = 0, h = 0;
@@ -144,9 +144,7 @@ namespace UnityEngine
                 w = b[16] << 24 | b[17] << 16 | b[18] << 8 | b[19];
                 h = b[20] << 24 | b[21] << 16 | b[22] << 8 | b[23];
             }
-            var tex = new Texture2D { width = w, height = h, name = Path.GetFileName(path) };
-            if (texture) return tex;
-            return new Sprite { rect = new Rect(0, 0, w, h), texture = tex };
+            return texture ? new Texture2D() : (Object)new Sprite { rect = new Rect(0, 0, w, h) };
         }
 
         static float WavLength(byte[] b)

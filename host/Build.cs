@@ -24,14 +24,7 @@ public static class Build
     }
 
     /// <summary>An object named after its class with that component, its public reference fields filled (see Fill).</summary>
-    public static Component Filled(Type type, Transform parent = null)
-    {
-        GameObject go = Child(parent, type.Name);
-        go.AddComponent<RectTransform>();
-        Component c = go.AddComponent(type);
-        Fill(c);
-        return c;
-    }
+    public static Component Filled(Type type) => Ui(type, type.Name, null);
 
     /// <summary>
     /// Fills each empty public field as a UI prefab would: a Text/Image/Button/other component is a child named after the

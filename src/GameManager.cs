@@ -39,6 +39,9 @@ public class GameManager : SingletonMono<GameManager>
     int arcadeWins;
     bool unlockFighter;
 
+    /// <summary>
+    /// No loading overlay: PrepareFightView never ends one.
+    /// </summary>
     public void OnPlay()
     {
         NewMatch();
@@ -143,7 +146,7 @@ public class GameManager : SingletonMono<GameManager>
         PlayerControl p = FindObjectOfType<PlayerControl>();
         if (p.HP >= p.maxHP)
             totalBonus += 5;
-        currentHP = (int)p.HP;
+        currentHP = p.HP;
         PickEnemy();
     }
 

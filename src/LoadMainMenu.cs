@@ -15,6 +15,8 @@ public class LoadMainMenu : MonoBehaviour
     IEnumerator Load(int sceneIndex)
     {
         SceneManager.LoadScene(sceneIndex);
+        // The battle music ends with the battle; each menu view plays its own.
+        SingletonMono<AudioManager>.I.StopMusic();
         yield return null;
         ViewManager.BackEmptyWithView(SingletonMono<GameManager>.I.nextView);
     }

@@ -25,8 +25,8 @@ public class NPCUltimateMoveState : BasicState {
 
 	BaseSkill beam;
 
-	// the AI row has no push rate: a steady 5 pushes a second
-	float pushDelay = 0.2f;
+	// the AI row has no push rate: a steady push every 1.5 s, so a player who taps faster wins
+	float pushDelay = 1.5f;
 
 	float pushTime;
 

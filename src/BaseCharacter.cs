@@ -47,6 +47,7 @@ public class BaseCharacter : MonoBehaviour
 
     [HideInInspector] public bool isFacingRight;
     [HideInInspector] public bool canCounterAtk;
+    // Nothing turns it off: a fighter can always be dash-attacked.
     [HideInInspector] public bool canBeDashAtk = true;
     [HideInInspector] public HitDataIndexName currentHitDataIndex;
 

@@ -1,10 +1,8 @@
 /// <summary>
-/// Where a hit drives the target; any value but None shakes the camera.
+/// The way a hit drives its target; any value but None shakes the camera.
 /// </summary>
 public enum HitDirection
 {
     None,
-    Forward,
-    Up,
-    Down
+    Forward
 }

@@ -1,75 +1,10 @@
-using UnityEngine;
-
 /// <summary>
-/// Knocked back away from the opponent by hitData (pushForce slowed by friction for moveTime),
-/// stunned until stunTime, then the AI thinks again from idle. A new hit restarts it.
+/// The knock-back of a hard hit: the normal one with its own state id and animation.
 /// </summary>
-public class NPCHitHardState : BasicState {
-
-	NpcControl _parent;
-
-	public HitData hitData;
-
-	float _runStateTime;
-
-	float _pushSpeed;
-
-	Vector2 _pushDirection = Vector2.zero;
-
-	public NPCHitHardState(NpcControl fighter)
+public class NPCHitHardState : NPCHitNormalState {
+	public NPCHitHardState(NpcControl fighter) : base(fighter)
 	{
 		_stateID = StateID.HitHardStateID;
-
-		_parent = fighter;
-	}
-
-	public override void EnterState()
-	{
-		// a hit cancels the goal and any delayed change
-		_parent.aiControl.ForceStopTask();
-
-		StartHit();
-	}
-
-	public override void ReloadState(ReloadStateParam reloadData = null)
-	{
-		// a hit that kills has already put the fighter in its dead state
-		if (!_parent.isDead)
-		{
-			StartHit();
-		}
-	}
-
-	void StartHit()
-	{
-		_runStateTime = 0;
-
-		_pushSpeed = hitData.pushForce;
-
-		_pushDirection = -_parent.GetOpDirection();
-
-		_parent.animator.Play(AnimationIndex.HIT_HARD);
-
-		_parent.UpdateFacingEnemy();
-	}
-
-	public override void ExcuseState()
-	{
-		if (_runStateTime < hitData.moveTime)
-		{
-			_parent.moveHandler.move(_pushDirection * _pushSpeed * Time.deltaTime);
-
-			_pushSpeed = Mathf.Max(0f, _pushSpeed - hitData.friction * Time.deltaTime);
-		}
-
-		_runStateTime += Time.deltaTime;
-	}
-
-	public override void CheckNextState()
-	{
-		if (_runStateTime > hitData.stunTime)
-		{
-			_parent.aiControl.EndCurrentTask();
-		}
+		animationName = AnimationIndex.HIT_HARD;
 	}
 }

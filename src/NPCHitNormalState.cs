@@ -9,6 +9,7 @@ public class NPCHitNormalState : BasicState {
 	NpcControl _parent;
 
 	public HitData hitData;
+	protected string animationName = AnimationIndex.HIT_NORMAL;
 
 	float _runStateTime;
 
@@ -48,7 +49,7 @@ public class NPCHitNormalState : BasicState {
 
 		_pushDirection = -_parent.GetOpDirection();
 
-		_parent.animator.Play(AnimationIndex.HIT_NORMAL);
+		_parent.animator.Play(animationName);
 
 		_parent.UpdateFacingEnemy();
 	}

@@ -1,55 +1,11 @@
-using UnityEngine;
-
 /// <summary>
-/// Knocked back away from the opponent by hitData (pushForce slowed by friction for moveTime),
-/// stunned until stunTime. A new hit restarts it.
+/// The knock-back of a hard hit: the normal one with its own state id and animation.
 /// </summary>
-public class PlayerHitHardState : BasicState
+public class PlayerHitHardState : PlayerHitNormalState
 {
-    PlayerControl _parent;
-    public HitData hitData;
-    float _runStateTime;
-    float _pushSpeed;
-    Vector2 _pushDirection = Vector2.zero;
-    public PlayerHitHardState(PlayerControl fighter)
+    public PlayerHitHardState(PlayerControl fighter) : base(fighter)
     {
         _stateID = StateID.HitHardStateID;
-        _parent = fighter;
-    }
-    public override void EnterState()
-    {
-        StartHit();
-    }
-    public override void ReloadState(ReloadStateParam reloadData = null)
-    {
-        // A hit that kills has already put the fighter in its dead state.
-        if (!_parent.isDead)
-        {
-            StartHit();
-        }
-    }
-    void StartHit()
-    {
-        _runStateTime = 0;
-        _pushSpeed = hitData.pushForce;
-        _pushDirection = -_parent.GetOpDirection();
-        _parent.animator.Play(AnimationIndex.HIT_HARD);
-        _parent.UpdateFacingEnemy();
-    }
-    public override void ExcuseState()
-    {
-        if (_runStateTime < hitData.moveTime)
-        {
-            _parent.moveHandler.move(_pushDirection * _pushSpeed * Time.deltaTime);
-            _pushSpeed = Mathf.Max(0f, _pushSpeed - hitData.friction * Time.deltaTime);
-        }
-        _runStateTime += Time.deltaTime;
-    }
-    public override void CheckNextState()
-    {
-        if (_runStateTime > hitData.stunTime)
-        {
-            _parent.ChangeState(_parent.idleState);
-        }
+        animationName = AnimationIndex.HIT_HARD;
     }
 }

@@ -8,6 +8,7 @@ public class PlayerHitNormalState : BasicState
 {
     PlayerControl _parent;
     public HitData hitData;
+    protected string animationName = AnimationIndex.HIT_NORMAL;
     float _runStateTime;
     float _pushSpeed;
     Vector2 _pushDirection = Vector2.zero;
@@ -33,7 +34,7 @@ public class PlayerHitNormalState : BasicState
         _runStateTime = 0;
         _pushSpeed = hitData.pushForce;
         _pushDirection = -_parent.GetOpDirection();
-        _parent.animator.Play(AnimationIndex.HIT_NORMAL);
+        _parent.animator.Play(animationName);
         _parent.UpdateFacingEnemy();
     }
     public override void ExcuseState()

@@ -12,7 +12,6 @@ public static class BattlePrefabs
 
     public static void Register()
     {
-        bool was = Engine.BuildingAssets;
         Engine.BuildingAssets = true;
 
         // Plain effects (pooled, back to the pool after lifeTime; 0 = the code despawns them).
@@ -41,7 +40,7 @@ public static class BattlePrefabs
         for (int i = 0; i < maps.Count; i++)
             Resources.Register("Map/" + maps[i].prefab, Map(maps[i].prefab, i == 0 ? 600f : 500f));
 
-        Engine.BuildingAssets = was;
+        Engine.BuildingAssets = false;
     }
 
     static GameObject Blast<T>(string name) where T : BaseSkill

@@ -146,7 +146,7 @@ public static class HostApp
     {
         var dialogs = (List<BaseDialog>)Field(UnityEngine.Object.FindObjectOfType<DialogManager>(), "dialogStack");
         IEnumerable<GameObject> reach = dialogs?.Count > 0 ? Walk(dialogs[dialogs.Count - 1].gameObject) : Tree();
-        return reach.Select(g => g.GetComponent<Button>()).Where(b => b != null && b.enabled).ToList();
+        return reach.Select(g => g.GetComponent<Button>()).Where(b => b != null).ToList();
     }
 
     /// <summary>Clicks the N-th reachable Button of that name, counted as show lists them; a non-interactable one does nothing.</summary>
@@ -181,7 +181,7 @@ public static class HostApp
             string line = null;
             if (g.GetComponent<Text>() is Text text) line = g.name + ": " + text.text;
             if (g.GetComponent<Image>() is Image image) line = g.name + (image.sprite == null ? "" : " <" + image.sprite.name + ">");
-            if (g.GetComponent<Button>() is Button b && b.enabled)
+            if (g.GetComponent<Button>() is Button b)
             {
                 List<Button> same = buttons.Where(x => x.name == g.name).ToList();
                 line = "[" + g.name + (same.Count > 1 && same.Contains(b) ? " #" + (same.IndexOf(b) + 1) : "") + "]" +

@@ -1,5 +1,3 @@
-using UnityEngine;
-
 public class PlayerIdleState : BasicState
 {
     PlayerControl _parent;

@@ -9,7 +9,7 @@ namespace DG.Tweening
 {
     public delegate void TweenCallback();
 
-    public enum Ease { Unset, Linear, InSine, OutSine, InOutSine, InQuad, OutQuad, InOutQuad }
+    public enum Ease { OutSine, OutQuad }
 
     public class Tween
     {
@@ -26,7 +26,7 @@ namespace DG.Tweening
 
     public static class TweenSettingsExtensions
     {
-        public static T SetEase<T>(this T t, Ease ease) where T : Tween { t.ease = ease == Ease.Unset ? Ease.OutQuad : ease; return t; }
+        public static T SetEase<T>(this T t, Ease ease) where T : Tween { t.ease = ease; return t; }
         public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween { t.onComplete = action; return t; }
     }
 
@@ -52,8 +52,8 @@ namespace DG.Tweening
             return TweenRunner.Add(target, duration, () => from = target.volume, p => target.volume = from + (endValue - from) * p, () => target.volume = endValue);
         }
 
-        /// <summary>Stops the target's tweens (completing them first when complete is true); returns how many.</summary>
-        public static int DOKill(this Component target, bool complete = false) => TweenRunner.Kill(target, complete);
+        /// <summary>Stops the target's tweens.</summary>
+        public static void DOKill(this Component target) => TweenRunner.Kill(target);
     }
 
     internal static class TweenRunner
@@ -68,18 +68,11 @@ namespace DG.Tweening
             return t;
         }
 
-        internal static int Kill(UnityEngine.Object target, bool complete)
+        internal static void Kill(UnityEngine.Object target)
         {
-            int n = 0;
-            foreach (Tween t in tweens.ToArray())
-            {
-                if (t.killed || !ReferenceEquals(t.target, target)) continue;
-                n++;
-                if (complete) Finish(t);
-                t.killed = true;
-            }
+            foreach (Tween t in tweens)
+                if (ReferenceEquals(t.target, target)) t.killed = true;
             tweens.RemoveAll(t => t.killed);
-            return n;
         }
 
         internal static void Step(float dt)
@@ -98,7 +91,6 @@ namespace DG.Tweening
 
         static void Finish(Tween t)
         {
-            if (!t.started) { t.started = true; t.begin(); }
             t.apply(1f);
             t.killed = true;
             if (t.onComplete == null) return;
@@ -106,19 +98,7 @@ namespace DG.Tweening
             catch (Exception e) { UnityEngine.Debug.LogException(e); }
         }
 
-        static float Eased(Ease e, float x)
-        {
-            switch (e)
-            {
-                case Ease.Linear: return x;
-                case Ease.InSine: return 1 - (float)Math.Cos(x * Math.PI / 2);
-                case Ease.OutSine: return (float)Math.Sin(x * Math.PI / 2);
-                case Ease.InOutSine: return (float)(1 - Math.Cos(x * Math.PI)) / 2;
-                case Ease.InQuad: return x * x;
-                case Ease.InOutQuad: return x < 0.5f ? 2 * x * x : 1 - 2 * (1 - x) * (1 - x);
-                default: return 1 - (1 - x) * (1 - x);
-            }
-        }
+        static float Eased(Ease e, float x) => e == Ease.OutSine ? (float)Math.Sin(x * Math.PI / 2) : 1 - (1 - x) * (1 - x);
 
         internal static void Reset() => tweens.Clear();
     }

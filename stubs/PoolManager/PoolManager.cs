@@ -22,8 +22,6 @@ namespace PathologicalGames
         public SpawnPool this[string poolName] =>
             pools.TryGetValue(poolName, out SpawnPool pool) ? pool : throw new KeyNotFoundException($"PoolManager: no SpawnPool named '{poolName}'.");
 
-        public bool ContainsKey(string poolName) => pools.ContainsKey(poolName);
-
         internal void Add(SpawnPool pool)
         {
             if (pools.ContainsKey(pool.poolName)) Debug.LogWarning($"PoolManager: a second SpawnPool named '{pool.poolName}' replaces the first.");

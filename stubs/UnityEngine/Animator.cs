@@ -27,8 +27,6 @@ namespace UnityEngine
     {
         public float time;
         public string function;
-        public int intParameter;
-        public float floatParameter;
         public string stringParameter;
     }
 
@@ -45,7 +43,6 @@ namespace UnityEngine
         /// <summary>Setting a controller starts its default state (the first one listed).</summary>
         public RuntimeAnimatorController runtimeAnimatorController
         {
-            get => m_Controller;
             set
             {
                 m_Controller = value;
@@ -114,8 +111,7 @@ namespace UnityEngine
             foreach (AnimEvent e in (s.events ?? new List<AnimEvent>()).OrderBy(e => e.time))
             {
                 if (e.time < from || e.time > to || e.time == to && !includeEnd) continue;
-                gameObject.SendMessageCore(e.function, p =>
-                    p == typeof(int) ? e.intParameter : p == typeof(float) ? e.floatParameter : p == typeof(string) ? (object)e.stringParameter : null, true);
+                gameObject.SendMessageCore(e.function, e.stringParameter, true);
                 if (plays != playsBefore || destroyed) return false;
             }
             return true;

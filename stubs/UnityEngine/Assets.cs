@@ -1,8 +1,7 @@
 // Stand-in for the Unity engine's asset and rendering types: ScriptableObject, Sprite, Texture2D, AudioClip, Material,
 // Renderer/SpriteRenderer and AudioSource (plain replacement written for this project; not Unity's code). Nothing is drawn or heard:
-// each keeps the state the game sets and reads.
+// each keeps the state the game sets.
 using System;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -23,41 +22,29 @@ namespace UnityEngine
 
     public class Material : Object
     {
-        readonly Dictionary<string, Vector2> offsets = new Dictionary<string, Vector2>(), scales = new Dictionary<string, Vector2>();
-
-        public Vector2 mainTextureOffset { get => Get(offsets, Vector2.zero); set => offsets["_MainTex"] = value; }
-        public Vector2 mainTextureScale { get => Get(scales, Vector2.one); set => scales["_MainTex"] = value; }
-        public void SetTextureOffset(string name, Vector2 value) => offsets[name] = value;
-
-        static Vector2 Get(Dictionary<string, Vector2> d, Vector2 fallback) => d.TryGetValue("_MainTex", out Vector2 v) ? v : fallback;
+        public Vector2 mainTextureOffset { get; set; }
+        public Vector2 mainTextureScale { get; set; } = Vector2.one;
+        public void SetTextureOffset(string name, Vector2 value) => mainTextureOffset = value;
     }
 
     public class Renderer : Component
     {
-        bool m_Enabled = true;
         int m_SortingOrder;
         [NonSerialized] Material instance;
 
-        public bool enabled { get => m_Enabled; set => m_Enabled = value; }
         public int sortingOrder { get => m_SortingOrder; set => m_SortingOrder = value; }
 
         /// <summary>This renderer's own material (made on first use, as Unity copies it for the renderer).</summary>
-        public Material material
-        {
-            get => instance ?? (instance = new Material { name = name + " (Instance)" });
-            set => instance = value;
-        }
+        public Material material => instance ?? (instance = new Material { name = name + " (Instance)" });
     }
 
     public class SpriteRenderer : Renderer
     {
         Sprite m_Sprite;
-        Color m_Color = Color.white;
-        bool m_FlipX;
 
         public Sprite sprite { get => m_Sprite; set => m_Sprite = value; }
-        public Color color { get => m_Color; set => m_Color = value; }
-        public bool flipX { get => m_FlipX; set => m_FlipX = value; }
+        public Color color { get; set; } = Color.white;
+        public bool flipX { get; set; }
     }
 
     /// <summary>Silent: it keeps the playing state. A clip that does not loop stops once its length has passed

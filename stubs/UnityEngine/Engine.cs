@@ -92,8 +92,7 @@ namespace UnityEngine
             foreach (Coroutine c in coroutines.ToArray())
             {
                 if (c.done || c.atEndOfFrame) continue;
-                bool ready = c.yieldFrame < Frame && (c.waitingFor != null ? c.waitingFor.done
-                    : c.resumeAt < 0 || Time.scaledTime >= c.resumeAt - 1e-6);
+                bool ready = c.yieldFrame < Frame && (c.resumeAt < 0 || Time.scaledTime >= c.resumeAt - 1e-6);
                 if (ready) Advance(c);
             }
 
@@ -176,20 +175,12 @@ namespace UnityEngine
             if (m != null) Call(m, mb, null);
         }
 
-        /// <summary>Awake (once) and OnEnable for a behaviour on an active scene object.</summary>
+        /// <summary>Awake (once) for a behaviour on an active scene object.</summary>
         internal static void Wake(Component c)
         {
-            if (!(c is MonoBehaviour mb) || loading > 0 || mb.destroyed || mb.owner.isAsset) return;
-            if (!mb.awoken)
-            {
-                mb.awoken = true;
-                Send(mb, "Awake");
-            }
-            if (mb.enabled && !mb.enableSent && !mb.destroyed && mb.owner.activeInHierarchy)
-            {
-                mb.enableSent = true;
-                Send(mb, "OnEnable");
-            }
+            if (!(c is MonoBehaviour mb) || loading > 0 || mb.destroyed || mb.owner.isAsset || mb.awoken) return;
+            mb.awoken = true;
+            Send(mb, "Awake");
         }
 
         /// <summary>The object has become active in the hierarchy: wake it and its active children.</summary>
@@ -202,7 +193,7 @@ namespace UnityEngine
                 if (child.gameObject.activeSelf && g.activeInHierarchy) Activate(child.gameObject);
         }
 
-        /// <summary>The object has become inactive: OnDisable, and its coroutines end.</summary>
+        /// <summary>The object has become inactive: its coroutines end.</summary>
         internal static void Deactivate(GameObject g)
         {
             if (g.isAsset) return;
@@ -216,16 +207,6 @@ namespace UnityEngine
         {
             foreach (Coroutine co in coroutines)
                 if (ReferenceEquals(co.owner, mb)) co.done = true;
-            if (!mb.enableSent) return;
-            mb.enableSent = false;
-            Send(mb, "OnDisable");
-        }
-
-        internal static void SetEnabledMessage(MonoBehaviour mb, bool on)
-        {
-            if (!mb.awoken || loading > 0) return;
-            if (on && !mb.enableSent) { mb.enableSent = true; Send(mb, "OnEnable"); }
-            else if (!on && mb.enableSent) { mb.enableSent = false; Send(mb, "OnDisable"); }
         }
 
         // ---- destroy ----
@@ -279,7 +260,7 @@ namespace UnityEngine
         internal static void RequestScene(int buildIndex) => pendingScene = buildIndex;
 
         /// <summary>Destroys the scene's roots not kept by DontDestroyOnLoad and runs the scene's builder.
-        /// As in a scene load, Awake/OnEnable wait until the builder has set everything up.</summary>
+        /// As in a scene load, Awake waits until the builder has set everything up.</summary>
         static void LoadSceneNow(int index)
         {
             if (!scenes.TryGetValue(index, out Action build))
@@ -324,7 +305,7 @@ namespace UnityEngine
         {
             if (c.done) return;
             if (c.owner.destroyed) { c.done = true; return; }
-            c.waitingFor = null; c.resumeAt = -1; c.atEndOfFrame = false;
+            c.resumeAt = -1; c.atEndOfFrame = false;
             try
             {
                 if (!c.routine.MoveNext()) { c.done = true; return; }
@@ -341,8 +322,6 @@ namespace UnityEngine
             {
                 case WaitForSeconds w: c.resumeAt = Time.scaledTime + w.seconds; break;
                 case WaitForEndOfFrame _: c.atEndOfFrame = true; break;
-                case Coroutine other: c.waitingFor = other; break;
-                case IEnumerator nested: c.waitingFor = StartCoroutine(c.owner, nested, null) ?? new Coroutine { done = true }; break;
             }
         }
     }

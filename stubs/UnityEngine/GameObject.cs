@@ -24,12 +24,9 @@ namespace UnityEngine
             Engine.Register(this);
         }
 
-        public GameObject gameObject => this;
         public Transform transform => (Transform)components[0];
         public string tag { get; set; } = "Untagged";
         public int layer { get; set; }
-
-        public bool CompareTag(string tag) => this.tag == tag;
 
         public bool activeSelf { get => activeSelfFlag; internal set => activeSelfFlag = value; }
 
@@ -43,7 +40,7 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>Sends Awake/OnEnable or OnDisable to the objects whose activeInHierarchy changes.</summary>
+        /// <summary>Wakes the objects that become active in the hierarchy; those that become inactive stop their coroutines.</summary>
         public void SetActive(bool value)
         {
             if (activeSelfFlag == value || destroyed) return;
@@ -91,31 +88,31 @@ namespace UnityEngine
             return list.ToArray();
         }
 
-        public T GetComponentInChildren<T>(bool includeInactive = false)
+        public T GetComponentInChildren<T>()
         {
-            T[] all = GetComponentsInChildren<T>(includeInactive);
+            T[] all = GetComponentsInChildren<T>();
             return all.Length > 0 ? all[0] : default;
         }
 
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false)
+        public T[] GetComponentsInChildren<T>()
         {
             var list = new List<T>();
-            CollectInChildren(this, list, includeInactive);
+            CollectInChildren(this, list);
             return list.ToArray();
         }
 
-        static void CollectInChildren<T>(GameObject g, List<T> list, bool includeInactive)
+        static void CollectInChildren<T>(GameObject g, List<T> list)
         {
-            if (!includeInactive && !g.activeInHierarchy) return;
+            if (!g.activeInHierarchy) return;
             list.AddRange(g.GetComponents<T>());
-            foreach (Transform child in g.transform.children) CollectInChildren(child.gameObject, list, includeInactive);
+            foreach (Transform child in g.transform.children) CollectInChildren(child.gameObject, list);
         }
 
-        public T GetComponentInParent<T>(bool includeInactive = false)
+        public T GetComponentInParent<T>()
         {
             for (Transform t = transform; t != null; t = t.parent)
             {
-                if (!includeInactive && !t.gameObject.activeInHierarchy) continue;
+                if (!t.gameObject.activeInHierarchy) continue;
                 T[] found = t.gameObject.GetComponents<T>();
                 if (found.Length > 0) return found[0];
             }
@@ -133,11 +130,10 @@ namespace UnityEngine
         // ---- messages ----
 
         public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) =>
-            SendMessageCore(methodName, p => p == null ? value : Convert(value, p), options == SendMessageOptions.RequireReceiver);
+            SendMessageCore(methodName, value, options == SendMessageOptions.RequireReceiver);
 
-        /// <summary>Calls the named method (any access, base classes too) on every MonoBehaviour here; argFor gives the
-        /// argument for the method's parameter type (null type: no parameter).</summary>
-        internal void SendMessageCore(string methodName, Func<Type, object> argFor, bool requireReceiver)
+        /// <summary>Calls the named method (any access, base classes too) on every MonoBehaviour here, with arg if it takes a parameter.</summary>
+        internal void SendMessageCore(string methodName, object arg, bool requireReceiver)
         {
             bool found = false;
             foreach (Component c in components.ToArray())
@@ -147,17 +143,10 @@ namespace UnityEngine
                 if (m == null) continue;
                 found = true;
                 ParameterInfo[] ps = m.GetParameters();
-                object[] args = ps.Length == 0 ? null : new[] { argFor(ps[0].ParameterType) };
+                object[] args = ps.Length == 0 ? null : new[] { arg };
                 Engine.Call(m, c, args);
             }
             if (!found && requireReceiver) Debug.LogError($"SendMessage {methodName} has no receiver on {name}!");
-        }
-
-        static object Convert(object value, Type type)
-        {
-            if (value == null) return type.IsValueType ? Activator.CreateInstance(type) : null;
-            if (type.IsInstanceOfType(value)) return value;
-            return System.Convert.ChangeType(value, type);
         }
     }
 }

@@ -21,7 +21,6 @@ namespace UnityEngine
         static bool IsNull(Object o) => ReferenceEquals(o, null) || o.destroyed;
         public static bool operator ==(Object a, Object b) => IsNull(a) || IsNull(b) ? IsNull(a) && IsNull(b) : ReferenceEquals(a, b);
         public static bool operator !=(Object a, Object b) => !(a == b);
-        public static implicit operator bool(Object o) => !IsNull(o);
         public override bool Equals(object other) => other is Object o ? this == o : other == null && destroyed;
         public override int GetHashCode() => id;
         public override string ToString() => $"{name} ({GetType().Name})";
@@ -30,20 +29,13 @@ namespace UnityEngine
 
         public static T Instantiate<T>(T original) where T : Object => (T)Clone(original, null);
 
-        /// <summary>Copies a GameObject tree (or a component's tree, or any other asset). References inside the tree point
+        /// <summary>Copies a GameObject tree (or a component's tree). References inside the tree point
         /// at the copies; references outside it stay. The copy keeps each object's activeSelf; its active behaviours get Awake.</summary>
         internal static Object Clone(Object original, Transform parent, bool inactiveRoot = false)
         {
             if (original == null) throw new ArgumentException("The Object you want to instantiate is null.");
             GameObject srcRoot = original as GameObject ?? (original as Component)?.gameObject;
             var map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
-            if (srcRoot == null)
-            {
-                Object copy = (Object)New(original.GetType());
-                CopyFields(original, copy, original.GetType(), map);
-                copy.name = original.name + "(Clone)";
-                return copy;
-            }
 
             var sources = new List<GameObject>();
             Collect(srcRoot, sources);
@@ -72,11 +64,6 @@ namespace UnityEngine
             root.name = srcRoot.name + "(Clone)";
             if (inactiveRoot) root.activeSelf = false;
             if (parent != null) root.transform.AttachTo(parent);
-            else if (srcRoot.transform.parentT != null)
-            {
-                root.transform.position = srcRoot.transform.position;
-                root.transform.rotation = srcRoot.transform.rotation;
-            }
             if (!root.isAsset && root.activeInHierarchy) Engine.Activate(root);
             return (Object)map[original];
         }

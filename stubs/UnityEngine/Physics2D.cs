@@ -9,7 +9,6 @@ namespace UnityEngine
     public struct LayerMask
     {
         int m_Mask;
-        public int value { get => m_Mask; set => m_Mask = value; }
         public static implicit operator int(LayerMask mask) => mask.m_Mask;
         public static implicit operator LayerMask(int mask) => new LayerMask { m_Mask = mask };
     }
@@ -76,7 +75,6 @@ namespace UnityEngine
                 if (!g.activeInHierarchy || (layerMask & (1 << g.layer)) == 0) continue;
                 foreach (Collider2D col in g.GetComponents<Collider2D>())
                 {
-                    if (!col.enabled) continue;
                     var box = col.Box();
                     if (!Sweep(origin, h, u, v, d, distance, box, out float t)) continue;
                     Vector2 at = origin + d * t;

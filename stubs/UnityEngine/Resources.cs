@@ -1,7 +1,7 @@
 // Stand-in for the Unity engine's Resources (plain replacement written for this project; not Unity's code).
 // A path is looked up among the assets the host registered, then as files under <app folder>/Resources:
 // <path>.json (a ScriptableObject named by "m_Script", or an animator controller with "states"),
-// <path>.png (a Sprite, or a Texture2D when asked for one), <path>.wav / <path>.ogg (an AudioClip).
+// <path>.png (a Sprite), <path>.wav (an AudioClip).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -34,13 +34,11 @@ namespace UnityEngine
                 if (type.IsInstanceOfType(asset)) return asset;
                 return asset is GameObject g && typeof(Component).IsAssignableFrom(type) ? g.GetComponent(type) : null;
             }
-            bool texture = type == typeof(Texture2D);
-            string key = path + (texture ? "|tex" : "");
-            if (!cache.TryGetValue(key, out asset) || asset == null)
+            if (!cache.TryGetValue(path, out asset) || asset == null)
             {
-                asset = LoadFile(path, texture);
+                asset = LoadFile(path);
                 if (asset == null) return null;
-                cache[key] = asset;
+                cache[path] = asset;
             }
             return type.IsInstanceOfType(asset) ? asset : null;
         }
@@ -56,14 +54,13 @@ namespace UnityEngine
 
         internal static void Reset() { registered.Clear(); cache.Clear(); }
 
-        static Object LoadFile(string path, bool texture)
+        static Object LoadFile(string path)
         {
             string file = Path.Combine(Root, path);
             Object asset = null;
             if (File.Exists(file + ".json")) asset = FromJson(JObject.Parse(File.ReadAllText(file + ".json")), path);
-            else if (File.Exists(file + ".png")) asset = FromPng(file + ".png", texture);
+            else if (File.Exists(file + ".png")) asset = FromPng(file + ".png");
             else if (File.Exists(file + ".wav")) asset = new AudioClip { length = WavLength(File.ReadAllBytes(file + ".wav")) };
-            else if (File.Exists(file + ".ogg")) asset = new AudioClip { length = OggLength(File.ReadAllBytes(file + ".ogg")) };
             if (asset != null) asset.name = Path.GetFileName(path);
             return asset;
         }
@@ -135,7 +132,7 @@ namespace UnityEngine
             return found;
         }
 
-        static Object FromPng(string file, bool texture)
+        static Object FromPng(string file)
         {
             byte[] b = File.ReadAllBytes(file);
             int w = 0, h = 0;
@@ -144,7 +141,7 @@ namespace UnityEngine
                 w = b[16] << 24 | b[17] << 16 | b[18] << 8 | b[19];
                 h = b[20] << 24 | b[21] << 16 | b[22] << 8 | b[23];
             }
-            return texture ? new Texture2D() : (Object)new Sprite { rect = new Rect(0, 0, w, h) };
+            return new Sprite { rect = new Rect { size = new Vector2(w, h) } };
         }
 
         static float WavLength(byte[] b)
@@ -159,18 +156,6 @@ namespace UnityEngine
                 i += 8 + size + (size & 1);
             }
             return 0f;
-        }
-
-        static float OggLength(byte[] b)
-        {
-            // Sample rate from the Vorbis identification header; samples from the last page's granule position.
-            int rate = 0, last = -1;
-            for (int i = 0; i + 4 <= b.Length; i++)
-                if (b[i] == 'O' && b[i + 1] == 'g' && b[i + 2] == 'g' && b[i + 3] == 'S') last = i;
-            for (int i = 0; i + 16 <= b.Length; i++)
-                if (b[i] == 1 && b[i + 1] == 'v' && b[i + 2] == 'o' && b[i + 3] == 'r') { rate = BitConverter.ToInt32(b, i + 12); break; }
-            if (last < 0 || rate <= 0 || last + 14 > b.Length) return 0f;
-            return (float)BitConverter.ToInt64(b, last + 6) / rate;
         }
     }
 }

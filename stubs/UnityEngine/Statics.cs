@@ -22,9 +22,6 @@ namespace UnityEngine
         public static void InitState(int seed) { rng = new System.Random(seed); }
         /// <summary>min inclusive, max exclusive; min when max &lt;= min.</summary>
         public static int Range(int min, int max) => max <= min ? min : rng.Next(min, max);
-        /// <summary>Both ends inclusive.</summary>
-        public static float Range(float min, float max) => min + (max - min) * value;
-        public static float value => rng.Next(0, 0x1000001) / (float)0x1000000;
     }
 
     public static class Time
@@ -51,49 +48,39 @@ namespace UnityEngine
         }
     }
 
-    public enum KeyCode
-    {
-        None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
-        Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-        A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-        UpArrow = 273, DownArrow, RightArrow, LeftArrow,
-        RightShift = 303, LeftShift
-    }
+    /// <summary>The keys the game reads.</summary>
+    public enum KeyCode { Escape, A, D, I, J, K, L, S, U, W }
 
     /// <summary>Key state set by the host through Engine.SetKey.</summary>
     public static class Input
     {
-        static readonly HashSet<KeyCode> held = new HashSet<KeyCode>(), pendingDown = new HashSet<KeyCode>(), pendingUp = new HashSet<KeyCode>();
-        static readonly HashSet<KeyCode> down = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
+        static readonly HashSet<KeyCode> held = new HashSet<KeyCode>(), pendingDown = new HashSet<KeyCode>(), down = new HashSet<KeyCode>();
 
         /// <summary>Held, or pressed since the last frame began (a press and release between two frames still counts).</summary>
         public static bool GetKey(KeyCode key) => held.Contains(key) || down.Contains(key);
         public static bool GetKeyDown(KeyCode key) => down.Contains(key);
-        public static bool GetKeyUp(KeyCode key) => up.Contains(key);
 
         internal static void Set(KeyCode key, bool isDown)
         {
             if (isDown && held.Add(key)) pendingDown.Add(key);
-            if (!isDown && held.Remove(key)) pendingUp.Add(key);
+            if (!isDown) held.Remove(key);
         }
 
         internal static void BeginFrame()
         {
-            down.Clear(); up.Clear();
-            down.UnionWith(pendingDown); up.UnionWith(pendingUp);
-            pendingDown.Clear(); pendingUp.Clear();
+            down.UnionWith(pendingDown);
+            pendingDown.Clear();
         }
 
-        internal static void EndFrame() { down.Clear(); up.Clear(); }
+        internal static void EndFrame() => down.Clear();
 
-        internal static void Reset() { held.Clear(); pendingDown.Clear(); pendingUp.Clear(); EndFrame(); }
+        internal static void Reset() { held.Clear(); pendingDown.Clear(); EndFrame(); }
     }
 
     /// <summary>Writes to the console and to Engine.Log.</summary>
     public static class Debug
     {
         public static void Log(object message) => Engine.Write(Convert.ToString(message));
-        public static void LogFormat(string format, params object[] args) => Log(string.Format(format, args));
         public static void LogWarning(object message) => Engine.Write("[Warning] " + message);
         public static void LogError(object message) => Engine.Write("[Error] " + message);
         public static void LogException(Exception e) => Engine.Write("[Exception] " + e);
@@ -127,13 +114,11 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Field)]
     public sealed class RangeAttribute : Attribute
     {
-        public readonly float min, max;
-        public RangeAttribute(float min, float max) { this.min = min; this.max = max; }
+        public RangeAttribute(float min, float max) { }
     }
     [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
     public sealed class HeaderAttribute : Attribute
     {
-        public readonly string header;
-        public HeaderAttribute(string header) { this.header = header; }
+        public HeaderAttribute(string header) { }
     }
 }

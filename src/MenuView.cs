@@ -120,6 +120,7 @@ public class MenuView : View {
 		else
 		{
 			dailyLoginTime = TimeEndOfDay();
+			StopCoroutine("DailyLoginCountdown");
 			StartCoroutine("DailyLoginCountdown");
 		}
 	}

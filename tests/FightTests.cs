@@ -13,9 +13,10 @@ public class FightTests : GameTest
     static PlayerControl P => Object.FindObjectOfType<PlayerControl>();
     static NpcControl Npc => Object.FindObjectOfType<NpcControl>();
 
-    /// <summary>Picks through the menus and runs until both fighters have started, then seeds Random.</summary>
+    /// <summary>Seeds Random with 0, picks through the menus and runs until both fighters have started, then seeds it with seed.</summary>
     void Fight(int mode, int seed = 0)
     {
+        UnityEngine.Random.InitState(0);
         Run("tap OnStartGame", "tap OnSelectMode " + mode, "tap OnGo", "tap OnP1ChooseDone", "tap OnP2ChooseDone");
         for (int i = 0; i < 900 && P?.currentState?.ID != StateID.IdleStateID; i++) Engine.Step();
         UnityEngine.Random.InitState(seed);

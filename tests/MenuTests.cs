@@ -31,8 +31,12 @@ public class MenuTests : GameTest
 
         string second = Run("tap OnOK", "tap OnDailyLoginReward", "show");
         Assert.Contains("dialogs: -  zeni: 15", second);
-        Assert.Matches(@"LBL_DAILY_LOGIN_TIME: \d\d:\d\d:\d\d", second);
+        TimeSpan before = LoginTime(second), after = LoginTime(Run("wait 10", "show"));
+        Assert.Equal(10, (before - after).TotalSeconds);
     }
+
+    static TimeSpan LoginTime(string shown) =>
+        TimeSpan.Parse(System.Text.RegularExpressions.Regex.Match(shown, @"LBL_DAILY_LOGIN_TIME: (\d\d:\d\d:\d\d)").Groups[1].Value);
 
     [Fact]
     public void DailyMissionsOpenClaimOnceAndClearOnANewDay()

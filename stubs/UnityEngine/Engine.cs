@@ -35,7 +35,7 @@ namespace UnityEngine
             QuitRequested = false;
             Time.Reset();
             Input.Reset();
-            Random.InitState(0);
+            Random.InitState(Environment.TickCount);
             Resources.Reset();
             DG.Tweening.TweenRunner.Reset();
             PathologicalGames.PoolManager.Pools.Clear();

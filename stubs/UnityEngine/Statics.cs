@@ -17,7 +17,7 @@ namespace UnityEngine
     /// <summary>Seedable random numbers (System.Random underneath).</summary>
     public static class Random
     {
-        static System.Random rng = new System.Random(0);
+        static System.Random rng = new System.Random();
 
         public static void InitState(int seed) { rng = new System.Random(seed); }
         /// <summary>min inclusive, max exclusive; min when max &lt;= min.</summary>

@@ -499,6 +499,10 @@ public class AIControl : MonoBehaviour {
             {
                 ForceExecuteState(_parent.counterState);
             }
+            else if (currentTask == TaskIndex.WantToStrongAtk)
+            {
+                ForceExecuteState(_parent.superMoveState);
+            }
             else
             {
                 EndCurrentTask();

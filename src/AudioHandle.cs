@@ -116,7 +116,11 @@ public class AudioHandle : MonoBehaviour
         int length = sounds.Length;
         for (int i = 0; i < length; i++)
         {
-            sounds[i].Pause();
+            if (sounds[i].soundData.soundIndex == _index)
+            {
+                sounds[i].Pause();
+                break;
+            }
         }
     }
 
@@ -130,7 +134,11 @@ public class AudioHandle : MonoBehaviour
         int length = sounds.Length;
         for (int i = 0; i < length; i++)
         {
-            sounds[i].Resume();
+            if (sounds[i].soundData.soundIndex == _index)
+            {
+                sounds[i].Resume();
+                break;
+            }
         }
     }
 }

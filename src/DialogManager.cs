@@ -118,11 +118,13 @@ public class DialogManager : SingletonMono<DialogManager>
         }
 
 		// With dialogs left, the next one down becomes current and walks in again; with none left,
-		// currentDialog keeps the hidden one.
+		// no dialog is current.
 		if (dialogStack.Count > 0) {
 			currentDialog = dialogStack [dialogStack.Count - 1];
 			StartCoroutine("ExecuteWalkIn");
 		}
+		else
+			currentDialog = null;
 
         // Runs after the stack has changed, so the callback sees the new top dialog.
         if (callback != null)

@@ -101,9 +101,9 @@ public class MenuView : View {
 	{
 		SingletonMono<AudioManager>.I.PlaySound(MenuSoundIndex.CLICK);
 
-		if(System.DateTime.Now.Day != SingletonMono<DataManager>.I.saveData.dayLogin)
+		if(System.DateTime.Today.Subtract(System.DateTime.MinValue).Days != SingletonMono<DataManager>.I.saveData.dayLogin)
 		{
-			SingletonMono<DataManager>.I.UpdateLoginReward(System.DateTime.Now.Day);
+			SingletonMono<DataManager>.I.UpdateLoginReward(System.DateTime.Today.Subtract(System.DateTime.MinValue).Days);
 			DialogManager.Show(DialogIndex.DailyLoginDialog);
 		}
 
@@ -112,7 +112,7 @@ public class MenuView : View {
 
 	void CheckDailyLogin()
 	{
-		if(System.DateTime.Now.Day != SingletonMono<DataManager>.I.saveData.dayLogin)
+		if(System.DateTime.Today.Subtract(System.DateTime.MinValue).Days != SingletonMono<DataManager>.I.saveData.dayLogin)
 		{
 			OBJ_DAILY_LOGIN_NOTE.SetActive(true);
 			LBL_DAILY_LOGIN_TIME.text = "CAN CLAIM";
@@ -165,6 +165,7 @@ public class MenuView : View {
 		{
 			AndroidJavaClass Mainclass = new AndroidJavaClass("com.hatred.regret.Ryze");
 			Mainclass.CallStatic("oQuitDialog");
+			Mainclass.Dispose();
 		}
 	}
 }

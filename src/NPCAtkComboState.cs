@@ -113,7 +113,7 @@ public class NPCAtkComboState : BasicState {
 
             if (_atkSpeed > 0)
             {
-                _atkSpeed = _atkSpeed - stateData.friction * Time.deltaTime;
+                _atkSpeed = Mathf.Max(0f, _atkSpeed - stateData.friction * Time.deltaTime);
             }
             else
             {

@@ -71,11 +71,11 @@ public class NPCDeadState : BasicState {
             // friction
             if( _velocity.x > 0)
             {
-                // Friction only slows rightward speed; leftward speed is set to 0 at once.
+                // Friction slows the speed toward 0 from either side.
                 _velocity.x -= friction * Time.deltaTime;
             }else
             {
-                _velocity.x = 0;
+                _velocity.x = Mathf.Min(0f, _velocity.x + friction * Time.deltaTime);
             }
 
             _parent.moveHandler.move(_velocity * Time.deltaTime);

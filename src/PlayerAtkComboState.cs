@@ -66,9 +66,8 @@ public class PlayerAtkComboState : BasicState
             _parent.moveHandler.moveATK(velocity);
             if (_atkSpeed > 0)
             {
-                // Speed drops linearly by friction per second and is clamped to zero once it is
-                // not positive.
-                _atkSpeed -= stateData.friction * Time.deltaTime;
+                // Speed drops linearly by friction per second, down to zero.
+                _atkSpeed = Mathf.Max(0f, _atkSpeed - stateData.friction * Time.deltaTime);
             }
             else
             {

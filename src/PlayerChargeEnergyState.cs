@@ -24,6 +24,8 @@ public class PlayerChargeEnergyState : BasicState
             {
                 isMaxKi = true;
                 _parent.animator.Play(AnimationIndex.IDLE);
+                // Nothing to wait for: letting go of charge goes back to idle.
+                waitTime = -1f;
             }
             else
             {

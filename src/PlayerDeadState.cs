@@ -43,14 +43,14 @@ public class PlayerDeadState : BasicState
         if (!_parent.moveHandler.isGrounded)
         {
             _velocity.y -= gravity * Time.deltaTime;
-            // Only positive X speed is slowed; a leftward fall has its X speed zeroed at once.
+            // Friction slows the X speed toward 0 from either side.
             if (_velocity.x > 0)
             {
                 _velocity.x -= friction * Time.deltaTime;
             }
             else
             {
-                _velocity.x = 0;
+                _velocity.x = Mathf.Min(0f, _velocity.x + friction * Time.deltaTime);
             }
             _parent.moveHandler.move(_velocity * Time.deltaTime);
             // Velocity is read back from the mover so collisions stop the fall.

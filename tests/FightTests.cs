@@ -227,8 +227,10 @@ public class FightTests : GameTest
         P.OnGetHit(blow, P.transform.position);
         Assert.Equal((0, StateID.NullStateID, "FALL"), (P.HP, P.stateID, P.animator.currentState));
         Assert.True(P.transform.position.y > -100f);
+        float x = P.transform.position.x;
         List<string> fall = Watch(1f, () => $"{P.animator.currentState} {P.moveHandler.isGrounded}");
         Assert.Equal(new[] { "FALL False", "DEAD True" }, fall);
+        Assert.True(P.transform.position.x < x - 100f); // facing right, it falls back to the left
         Assert.Equal(StateID.WinStateID, Npc.stateID);
         string shown = Run("show");
         Assert.Single(shown.Split('\n'), l => l.Contains("oEndGame"));
@@ -331,6 +333,8 @@ public class FightTests : GameTest
         P.KI = P.maxKI;
         P.ChangeState(P.chargeEnergyState);
         Assert.Equal((1, 100f, "IDLE"), (P.currentPowerLevel, P.KI, P.animator.currentState)); // full KI at the top: nothing to charge
+        Run("wait 0.1");
+        Assert.Equal(StateID.IdleStateID, P.stateID); // and with L not held it is back to idle
     }
 
     [Fact]
@@ -366,6 +370,12 @@ public class FightTests : GameTest
         P.currentHitDataIndex = HitDataIndexName.SUPER_ATK;
         P.hitOpponent(at);
         Assert.Equal(455, Npc.HP); // a strong attack does not land on an opponent in a combo
+
+        Npc.transform.position = new Vector3(-400f, 100f, 0f); // in the air, facing right at the player
+        Npc.UpdateFacingEnemy();
+        while (!Npc.isDead) Npc.OnGetHit(P.GetHitData(HitDataIndexName.SUPER_ATK), at);
+        Run("wait 1");
+        Assert.Equal(("DEAD", true), (Npc.animator.currentState, Npc.transform.position.x < -500f)); // it falls back to the left
     }
 
     [Fact]

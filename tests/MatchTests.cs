@@ -307,6 +307,8 @@ public class MatchTests : GameTest
         DialogManager.Hide();
         Assert.Contains("dialogs: MessageDialog ", Run("show"));
         Assert.Same(under, DialogManager.CurrentDialog());
+        DialogManager.Hide();
+        Assert.Null(DialogManager.CurrentDialog());
     }
 
     [Fact]

@@ -8,6 +8,7 @@ namespace UnityEngine
     {
         public static float Abs(float v) => Math.Abs(v);
         public static float Max(float a, float b) => a > b ? a : b;
+        public static float Min(float a, float b) => a < b ? a : b;
         public static float Clamp(float v, float min, float max) => v < min ? min : v > max ? max : v;
         public static int Clamp(int v, int min, int max) => v < min ? min : v > max ? max : v;
         internal static float Clamp01(float v) => Clamp(v, 0f, 1f);
@@ -98,13 +99,16 @@ namespace UnityEngine
     }
 
     /// <summary>The phone's SDK bridge; here every call is only logged.</summary>
-    public class AndroidJavaClass
+    public class AndroidJavaClass : IDisposable
     {
         readonly string className;
         public AndroidJavaClass(string className) { this.className = className; }
 
         public void CallStatic(string methodName, params object[] args) =>
             Debug.Log($"[AndroidJavaClass] {className}.{methodName}({string.Join(", ", args ?? new object[0])})");
+
+        /// <summary>Nothing native is held here.</summary>
+        public void Dispose() { }
     }
 
     public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }

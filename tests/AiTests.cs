@@ -29,7 +29,7 @@ public class AiTests : GameTest
 
     static double Percent(int n, Func<bool> trial) => Enumerable.Range(0, n).Count(_ => trial()) * 100.0 / n;
 
-    // ---- jobs ----
+    // ---- played end to end ----
 
     [Fact]
     public void LeftAloneTheOpponentUsesEveryMoveAndWins()

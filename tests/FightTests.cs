@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
 
-/// <summary>The fight (issue 4): a battle reached through the pickers, fought with the keys; then the rules of its parts.
+/// <summary>The fight: a battle reached through the pickers, fought with the keys; then the rules of its parts.
 /// Training keeps the opponent idle; versus runs are seeded at the first fighting frame, so the opponent's moves repeat.</summary>
 public class FightTests : GameTest
 {
@@ -39,7 +39,7 @@ public class FightTests : GameTest
     static int Active(string prefab) => Engine.SceneObjects.Count(g => g.activeInHierarchy && g.name == prefab + "(Clone)");
     static string At(BaseCharacter f) => $"{f.transform.position.x:0.#}, {f.transform.position.y:0.#}";
 
-    // ---- the jobs ----
+    // ---- played through the pickers and keys ----
 
     [Fact]
     public void PickersOpenTheFightOnTheChosenMapWithBothFightersAtTheirSpawnPoints()

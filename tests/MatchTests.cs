@@ -55,7 +55,7 @@ public class MatchTests : GameTest
         while (!victim.isDead) victim.OnGetHit(victim._oppenent.GetHitData(HitDataIndexName.SUPER_ATK), victim.transform.position);
     }
 
-    // ---- jobs ----
+    // ---- played end to end ----
 
     [Fact]
     public void WinRunsTheEffectsShowsTheRewardAndClaimAddsIt()
@@ -102,7 +102,7 @@ public class MatchTests : GameTest
         Battle(GameDifficult.HARD, 2);
         KO(Npc); // at full HP: a perfect win
         string reward = Run("wait 12", "show");
-        Assert.Contains("LBL_REWARD: x" + ConfigDataManager.configGameMode.GetRecord(2 * 4 + 1).reward, reward); // HARD arcade: x40
+        Assert.Contains("LBL_REWARD: x" + ConfigDataManager.configGameMode.GetRecord((int)GameDifficult.HARD * 4 + (int)GameMode.ARCADE).reward, reward); // x40
         Assert.Contains("LBL_BONUS: x5", reward);
         string video = Run("tap OnClaimAds", "show");
         Assert.Contains("oVideo", video);
@@ -113,7 +113,7 @@ public class MatchTests : GameTest
         Assert.Equal(1, Data.GetDailyMission(4).number);
         Assert.Contains("zeni: 90", Run("tap OnClaim", "show"));
 
-        Data.saveData.rewardVideoView = 5;
+        Data.saveData.rewardVideoView = GameConfig.MAX_VIEW_ADS_REWARD;
         Battle(GameDifficult.EASY, 1);
         KO(Npc);
         string fifth = Run("wait 12", "show");
@@ -236,7 +236,7 @@ public class MatchTests : GameTest
         KO(Npc);
         string end = Run("wait 12", "show");
         Assert.Contains("LBL_TITLE: YOU WIN", end);
-        Assert.Contains("LBL_REWARD: x" + others * ConfigDataManager.configGameMode.GetRecord(4 + 2).reward, end);
+        Assert.Contains("LBL_REWARD: x" + others * ConfigDataManager.configGameMode.GetRecord((int)GameDifficult.MEDIUM * 4 + (int)GameMode.SURVIVAL).reward, end);
     }
 
     [Fact]
@@ -257,7 +257,7 @@ public class MatchTests : GameTest
     {
         Battle(GameDifficult.EASY, 2);
         GM.npc = 1;
-        for (int i = 0; i < 3; i++) GM.PlayerWin();
+        for (int i = 0; i < GameConfig.UNLOCK_NEW_CHAR_NUM; i++) GM.PlayerWin();
         GM.ClearToMenu();
         Assert.Equal(ViewIndex.MenuView, GM.nextView);
         GM.npc = 7;

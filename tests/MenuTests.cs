@@ -91,7 +91,7 @@ public class MenuTests : GameTest
         Assert.Contains("DIFFICULTY: HARD", Run("tap OnDifficultChange", "show"));
         Assert.Contains("DIFFICULTY: EASY", Run("tap OnDifficultChange", "show"));
         Assert.Equal(GameDifficult.EASY, Data.saveData.gameDifficult);
-        Assert.Contains("LBL_REWARD: x " + ConfigDataManager.configGameMode.GetRecord(1).reward, Run("tap OnSelectMode 2", "show"));
+        Assert.Contains("LBL_REWARD: x " + ConfigDataManager.configGameMode.GetRecord((int)GameDifficult.EASY * 4 + (int)GameMode.ARCADE).reward, Run("tap OnSelectMode 2", "show"));
 
         Assert.Contains("view: ArcadeView", Run("tap OnGo", "show"));
         Assert.Contains("view: VersusView", Run("tap OnBack", "tap OnSelectMode 4", "tap OnGo", "show"));

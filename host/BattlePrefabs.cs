@@ -32,13 +32,13 @@ public static class BattlePrefabs
         Resources.Register("Skills/Kameha", Beam<Kameha>("Kameha", 600f, 40f));
         Resources.Register("Skills/FingerBeam", Beam<FingerBeam>("FingerBeam", 900f, 20f));
 
-        Resources.Register("Characters/PLAYER", Fighter<PlayerControl>("PLAYER", P1_HITBOX, P2_HITBOX));
-        Resources.Register("Characters/AI", Fighter<NpcControl>("AI", P2_HITBOX, P1_HITBOX));
+        Resources.Register(GameConfig.PLAYER_PREFAB_PATH, Fighter<PlayerControl>("PLAYER", P1_HITBOX, P2_HITBOX));
+        Resources.Register(GameConfig.NPC_PREFAB_PATH, Fighter<NpcControl>("AI", P2_HITBOX, P1_HITBOX));
 
         // One map per ConfigBattleMap row; the second and later ones are narrower.
         var maps = Resources.Load<ConfigBattleMap>("Config/ConfigBattleMap").records;
         for (int i = 0; i < maps.Count; i++)
-            Resources.Register("Map/" + maps[i].prefab, Map(maps[i].prefab, i == 0 ? 600f : 500f));
+            Resources.Register(string.Format(GameConfig.MAP_PATH, maps[i].prefab), Map(maps[i].prefab, i == 0 ? 600f : 500f));
 
         Engine.BuildingAssets = false;
     }

@@ -38,11 +38,11 @@ public static class HostApp
         List<GameObject> dialogs = Enum.GetNames(typeof(DialogIndex)).Skip(1).Select(UiPrefab).ToList();
         Engine.BuildingAssets = false;
         BattlePrefabs.Register();
-        Engine.RegisterScene(0, () => BootScene(views, dialogs));
-        Engine.RegisterScene(1, () => { });
-        Engine.RegisterScene(2, () => Build.Filled(typeof(UI2DManager)));
-        Engine.RegisterScene(3, BattlePrefabs.BuildBattleScene);
-        SceneManager.LoadScene(0);
+        Engine.RegisterScene(SceneIndex.BootScene, () => BootScene(views, dialogs));
+        Engine.RegisterScene(SceneIndex.EmptyScene, () => { });
+        Engine.RegisterScene(SceneIndex.MainScene, () => Build.Filled(typeof(UI2DManager)));
+        Engine.RegisterScene(SceneIndex.Battle, BattlePrefabs.BuildBattleScene);
+        SceneManager.LoadScene(SceneIndex.BootScene);
         Engine.Run(1f);
     }
 
@@ -93,23 +93,23 @@ public static class HostApp
 
     public static string Execute(string commandLine)
     {
-        string[] a = commandLine.Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
-        string cmd = a.Length == 0 ? "" : a[0].ToLowerInvariant();
+        string[] words = commandLine.Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
+        string cmd = words.Length == 0 ? "" : words[0].ToLowerInvariant();
         try
         {
             if (cmd == "show") Show();
-            else if (cmd == "tap") Tap(a[1], a.Length > 2 ? int.Parse(a[2]) : 1);
+            else if (cmd == "tap") Tap(words[1], words.Length > 2 ? int.Parse(words[2]) : 1);
             else if (cmd == "press" || cmd == "hold")
             {
-                KeyCode key = (KeyCode)Enum.Parse(typeof(KeyCode), a[1], true);
-                float seconds = cmd == "press" ? 0f : float.Parse(a[2], inv);
+                KeyCode key = (KeyCode)Enum.Parse(typeof(KeyCode), words[1], true);
+                float seconds = cmd == "press" ? 0f : float.Parse(words[2], inv);
                 Engine.SetKey(key, true);
                 if (seconds > 0f) Engine.Run(seconds);
                 else Engine.Step();
                 Engine.SetKey(key, false);
                 Engine.Step();
             }
-            else if (cmd == "wait") Engine.Run(float.Parse(a[1], inv));
+            else if (cmd == "wait") Engine.Run(float.Parse(words[1], inv));
             else if (cmd != "" && cmd != "quit") Print("commands: show, tap NAME [N], press KEY, hold KEY SECONDS, wait SECONDS, quit");
         }
         catch (Exception e) when (e is IndexOutOfRangeException || e is FormatException || e is ArgumentException)

@@ -15,7 +15,7 @@ public class CounterKi : BaseSkill {
         _mTrans = transform;
     }
 
-    bool isCollider;
+    bool hasHit;
     private HitData hitData;
 
     public override void StartSkill(BaseCharacter owner_) {
@@ -24,14 +24,14 @@ public class CounterKi : BaseSkill {
     }
 
     void OnSpawned(SpawnPool pool) {
-        isCollider = false;
+        hasHit = false;
         // The pool despawns it after lifeTime, so a shot that hits nothing is still returned.
         pool.Despawn(transform, lifeTime);
     }
 
     void OnDespawned(SpawnPool pool) {
         // The impact effect plays only after a collision, not when the shot simply times out.
-        if (isCollider) {
+        if (hasHit) {
             Transform tmpObj = owner.effectSpam.SpawnPrefab(hitData.hitFx);
             tmpObj.position = _mTrans.position;
         }
@@ -53,7 +53,7 @@ public class CounterKi : BaseSkill {
         RaycastHit2D hit = Physics2D.Raycast(_mTrans.position, _mTrans.right, move.magnitude, targetMask);
 
         if (hit) {
-            isCollider = true;
+            hasHit = true;
 
             // Two colliding blasts remove each other.
             if (hit.collider.CompareTag("KI_BLAST")) {

@@ -14,7 +14,7 @@ public class KiBlast : BaseSkill {
         _mTrans = transform;
     }
 
-    bool isCollider;
+    bool hasHit;
 
     private HitData hitData;
 
@@ -24,13 +24,13 @@ public class KiBlast : BaseSkill {
     }
 
     void OnSpawned(SpawnPool pool) {
-        isCollider = false;
+        hasHit = false;
         // The shot is despawned after lifeTime even if it never hits anything.
         pool.Despawn(transform, lifeTime);
     }
 
     void OnDespawned(SpawnPool pool) {
-        if (isCollider) {
+        if (hasHit) {
             Transform tmpObj = owner.effectSpam.SpawnPrefab(hitData.hitFx);
             tmpObj.position = _mTrans.position;
         }
@@ -52,7 +52,7 @@ public class KiBlast : BaseSkill {
         RaycastHit2D hit = Physics2D.Raycast(_mTrans.position, _mTrans.right, move.magnitude, targetMask);
 
         if (hit) {
-            isCollider = true;
+            hasHit = true;
 
             if (hit.collider.CompareTag("KI_BLAST")) {
                 hit.collider.GetComponent<BaseSkill>().GetDestroy();

@@ -186,10 +186,10 @@ public class NPCCounterState : BasicState {
 
 	void SpawnFX(int _index)
 	{
-		Transform _skill = _parent.effectSpam.SpawnPrefab (stateData.particleFx [_index].prefab);
+		Transform _fx = _parent.effectSpam.SpawnPrefab (stateData.particleFx [_index].prefab);
 
-		_skill.position = _parent.CalculatorSpawnPosition (stateData.particleFx [_index].offset);
-		_skill.right = _parent.GetAtkDirection ();
+		_fx.position = _parent.CalculatorSpawnPosition (stateData.particleFx [_index].offset);
+		_fx.right = _parent.GetAtkDirection ();
 		// skill not active
 	}
 }

@@ -40,19 +40,19 @@ public class NPCDashState : BasicState {
 		if (!isAtk && _runStateTime > stateData.waitTime) {
 
             // teleport
-            Vector3 _cPos = _parent._oppenent._trans.position;
-            Vector2 _lPos = _parent.moveHandler.CalDashPosition(_cPos);
+            Vector3 dashTarget = _parent._oppenent._trans.position;
+            Vector2 dashOffset = _parent.moveHandler.CalDashPosition(dashTarget);
 
-            _cPos.x += _lPos.x;
-            _cPos.y += _lPos.y;
+            dashTarget.x += dashOffset.x;
+            dashTarget.y += dashOffset.y;
 
-            _parent._trans.position = _cPos;
+            _parent._trans.position = dashTarget;
 
             _parent.UpdateFacingEnemy();
 
-			if (Mathf.Abs(_lPos.x) > Mathf.Abs(_lPos.y) )
+			if (Mathf.Abs(dashOffset.x) > Mathf.Abs(dashOffset.y) )
 			{
-				if( _lPos.x > 0)
+				if( dashOffset.x > 0)
 				{
 					_parent.animator.Play(AnimationIndex.DASH_ATK_BACK);
 				}else
@@ -61,7 +61,7 @@ public class NPCDashState : BasicState {
 				}
 			}else
 			{
-				if( _lPos.y > 0)
+				if( dashOffset.y > 0)
 				{
 					_parent.animator.Play(AnimationIndex.DASH_ATK_DOWN);
 				}else

@@ -32,18 +32,18 @@ public class PlayerDashState : BasicState
     {
         if (!isAtk && _runStateTime > stateData.waitTime)
         {
-            Vector3 hitContact = _parent._oppenent._trans.position;
-            Vector2 dashVelocity = _parent.moveHandler.CalDashPosition(hitContact);
+            Vector3 dashTarget = _parent._oppenent._trans.position;
+            Vector2 dashOffset = _parent.moveHandler.CalDashPosition(dashTarget);
             // Final spot is the opponent's position plus the offset from CalDashPosition.
-            hitContact.x += dashVelocity.x;
-            hitContact.y += dashVelocity.y;
-            _parent._trans.position = hitContact;
+            dashTarget.x += dashOffset.x;
+            dashTarget.y += dashOffset.y;
+            _parent._trans.position = dashTarget;
             _parent.UpdateFacingEnemy();
             // The larger offset axis picks the animation; a positive X or Y offset plays BACK or
             // DOWN.
-            if (Mathf.Abs(dashVelocity.x) > Mathf.Abs(dashVelocity.y))
+            if (Mathf.Abs(dashOffset.x) > Mathf.Abs(dashOffset.y))
             {
-                if (dashVelocity.x > 0)
+                if (dashOffset.x > 0)
                 {
                     _parent.animator.Play(AnimationIndex.DASH_ATK_BACK);
                 }
@@ -54,7 +54,7 @@ public class PlayerDashState : BasicState
             }
             else
             {
-                if (dashVelocity.y > 0)
+                if (dashOffset.y > 0)
                 {
                     _parent.animator.Play(AnimationIndex.DASH_ATK_DOWN);
                 }

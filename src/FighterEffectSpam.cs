@@ -66,7 +66,7 @@ public class FighterEffectSpam : MonoBehaviour
         point.transform.localScale = Vector3.one;
         _tmpTrans = point.transform;
 
-        effectPool = PoolManager.Pools["InGameEffect"];
+        effectPool = PoolManager.Pools[GameConfig.EFFECT_POOL_NAME];
         
         // The ghost trail spawns every third frame, hence the larger preload.
         AddPoolPrefab(ghostPrefab, 10, 30);
@@ -141,7 +141,7 @@ public class FighterEffectSpam : MonoBehaviour
         {
             Transform auraTranform = effectPool.Spawn(tranformAuraPrefab.prefab);
             auraTranform.GetComponent<SpriteRenderer>().color = auraColor;
-            auraTranform.position = CalculatorSpawnPosition2(tranformAuraPrefab.offset);
+            auraTranform.position = CalculatorWorldSpawnPosition(tranformAuraPrefab.offset);
             
             objectSpawn.Add(auraTranform);
         }
@@ -166,7 +166,7 @@ public class FighterEffectSpam : MonoBehaviour
 
             Transform auraChargeEnergy = effectPool.Spawn(auraPrefab.prefab);
             auraChargeEnergy.GetComponent<SpriteRenderer>().color = auraColor;
-            auraChargeEnergy.position = CalculatorSpawnPosition2(auraPrefab.offset);
+            auraChargeEnergy.position = CalculatorWorldSpawnPosition(auraPrefab.offset);
             
             objectSpawn.Add(auraChargeEnergy);
             
@@ -223,7 +223,7 @@ public class FighterEffectSpam : MonoBehaviour
     public void SpawnGroundSmashFX()
     {
         Transform groundSmash = effectPool.Spawn(this.groundSmash.prefab);
-        groundSmash.position = CalculatorSpawnPosition2(this.groundSmash.offset);
+        groundSmash.position = CalculatorWorldSpawnPosition(this.groundSmash.offset);
     }
     
     public void SpawnBlockFX(Vector3 position)
@@ -237,9 +237,9 @@ public class FighterEffectSpam : MonoBehaviour
     /// </summary>
     public void ActiveSuperAuraFX()
     {
-        GameObject spawnFx = (GameObject) Instantiate(superAuraFx.prefab.gameObject);
+        GameObject spawnFx = Instantiate(superAuraFx.prefab.gameObject);
         // This call moves _tmpTrans, so the position read below is this offset point.
-        Vector3 spawnPoint = CalculatorSpawnPosition(superAuraFx.offset);
+        CalculatorSpawnPosition(superAuraFx.offset);
         
         spawnFx.transform.position = _tmpTrans.position;
         spawnFx.transform.rotation = _tmpTrans.rotation;
@@ -260,7 +260,7 @@ public class FighterEffectSpam : MonoBehaviour
     /// <summary>
     /// The offset is added in world space and ignores facing or rotation.
     /// </summary>
-    public Vector3 CalculatorSpawnPosition2(Vector3 offset)
+    public Vector3 CalculatorWorldSpawnPosition(Vector3 offset)
     {
         return _trans.position + offset;
     }

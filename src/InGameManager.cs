@@ -38,7 +38,7 @@ public class InGameManager : SingletonMono<InGameManager>
     private void InitBattle()
     {
         string map = ConfigDataManager.configBattleMap.records[SingletonMono<GameManager>.I.map].prefab;
-        GameObject mapObj = Instantiate(Resources.Load(string.Format("Map/{0}", map))) as GameObject;
+        GameObject mapObj = Instantiate(Resources.Load(string.Format(GameConfig.MAP_PATH, map))) as GameObject;
         mapObj.transform.position = Vector3.zero;
 
         currentMap = mapObj.GetComponent<MapInfo>();
@@ -56,7 +56,7 @@ public class InGameManager : SingletonMono<InGameManager>
     {
         ConfigFighterRecord currentPlayer = ConfigDataManager.configFighter.records[SingletonMono<GameManager>.I.player];
 
-        GameObject player = Instantiate(Resources.Load("Characters/PLAYER") as GameObject) as GameObject;
+        GameObject player = Instantiate(Resources.Load(GameConfig.PLAYER_PREFAB_PATH) as GameObject);
         playerP1 = player.GetComponent<BaseCharacter>();
 
         string[] levelData = currentPlayer.GetLevelData();
@@ -64,8 +64,7 @@ public class InGameManager : SingletonMono<InGameManager>
         CharacterInfo[] fighterLevelData = new CharacterInfo[length];
         for (int i = 0; i < length; i++)
         {
-            string path = $"CharacterInfo/{levelData[i]}";
-            fighterLevelData[i] = (CharacterInfo) Resources.Load(path);
+            fighterLevelData[i] = (CharacterInfo) Resources.Load(string.Format(GameConfig.FIGHETR_CONFIG_PATH, levelData[i]));
         }
 
         SingletonMono<InGameGUI>.I.p1Hub.SetAvatar(currentPlayer.image);
@@ -77,20 +76,19 @@ public class InGameManager : SingletonMono<InGameManager>
 
     private void CreateNPC()
     {
-        ConfigFighterRecord currentPlayer = ConfigDataManager.configFighter.records[SingletonMono<GameManager>.I.npc];
-        GameObject ai = Instantiate(Resources.Load("Characters/AI") as GameObject) as GameObject;
+        ConfigFighterRecord currentNpc = ConfigDataManager.configFighter.records[SingletonMono<GameManager>.I.npc];
+        GameObject ai = Instantiate(Resources.Load(GameConfig.NPC_PREFAB_PATH) as GameObject);
         npcP2 = ai.GetComponent<BaseCharacter>();
 
-        string[] levelData = currentPlayer.GetLevelData();
+        string[] levelData = currentNpc.GetLevelData();
         int length = levelData.Length;
         CharacterInfo[] fighterLevelData = new CharacterInfo[length];
         for (int i = 0; i < length; i++)
         {
-            string path = $"CharacterInfo/{levelData[i]}";
-            fighterLevelData[i] = (CharacterInfo) Resources.Load(path);
+            fighterLevelData[i] = (CharacterInfo) Resources.Load(string.Format(GameConfig.FIGHETR_CONFIG_PATH, levelData[i]));
         }
 
-        SingletonMono<InGameGUI>.I.p2Hub.SetAvatar(currentPlayer.image);
+        SingletonMono<InGameGUI>.I.p2Hub.SetAvatar(currentNpc.image);
 
         npcP2.InitFighter(fighterLevelData);
 

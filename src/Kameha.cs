@@ -21,22 +21,22 @@ public class Kameha : BaseSkill {
     private float endSprWidth;
 
     private float currentDistance;
-    private SpriteRenderer renderer;
+    private SpriteRenderer midRenderer;
     private BoxCollider2D boxCollider2D;
     private SpawnPool spawnPool;
 
-    private Vector2 offset = new Vector2(0, 0);
+    private Vector2 offset = Vector2.zero;
 
     private HitData hitNormal;
     private HitData hitData;
 
     private float lastHitTime;
-    private int hitTime;
+    private int hitCount;
     private bool isCheckHitKiBeam;
     private bool canHitOp;
     private bool isEndSkill;
 
-    private Vector2 textureScale = new Vector2(1f, 1f);
+    private Vector2 textureScale = Vector2.one;
 
     void Start() {
         _mTrans = transform;
@@ -49,7 +49,7 @@ public class Kameha : BaseSkill {
         hitNormal = owner.GetHitData(HitDataIndexName.ULTIMATE_MOVE_1);
 
         if (boxCollider2D == null) {
-            renderer = midPoint.GetComponent<SpriteRenderer>();
+            midRenderer = midPoint.GetComponent<SpriteRenderer>();
             // All widths are halved here, unlike FingerBeam, so the lengths below are half the
             // sprite pixel width.
             startSprWidth = startPoint.GetComponent<SpriteRenderer>().sprite.rect.size.x / 2;
@@ -61,7 +61,7 @@ public class Kameha : BaseSkill {
         currentSpeed = moveSpeed;
         oppSpeed = 0;
         lastHitTime = 0;
-        hitTime = 0;
+        hitCount = 0;
         isEndSkill = false;
         canHitOp = false;
         isCheckHitKiBeam = false;
@@ -125,16 +125,16 @@ public class Kameha : BaseSkill {
         currentLocalScale.x = (currentDistance - startSprWidth - endSprWidth) / midSprWidth;
         midPoint.localScale = currentLocalScale;
         textureScale.x = currentLocalScale.x;
-        renderer.material.mainTextureScale = textureScale;
+        midRenderer.material.mainTextureScale = textureScale;
         // Scrolls the texture by time so the beam looks like it is flowing.
         offset.x = (Time.time) * -5f;
-        renderer.material.mainTextureOffset = offset;
+        midRenderer.material.mainTextureOffset = offset;
         oppSpeed = 0;
 
         //check end skill;
         if (currentDistance < startSprWidth + endSprWidth) {
             SuperSkillReloadParam param = new SuperSkillReloadParam(isConvergent: true, isHasLoop: true, isCanChangeState: true);
-            this.owner.currentState.ReloadState(param);
+            owner.currentState.ReloadState(param);
         }
     }
 
@@ -191,9 +191,9 @@ public class Kameha : BaseSkill {
                 if (hitBox != null) {
                     // Chip hits come at least 0.15 s apart, up to five of them. The next contact
                     // after that deals the final hit and stops all updates.
-                    if (hitTime < 5) {
+                    if (hitCount < 5) {
                         if (Time.time - lastHitTime > 0.15f) {
-                            hitTime++;
+                            hitCount++;
                             lastHitTime = Time.time;
 
                             hitBox.parent.OnGetHit(hitNormal, hits[i].point);

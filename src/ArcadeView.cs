@@ -48,8 +48,7 @@ public class ArcadeView : View
 	/// </summary>
 	void InitFighterList(){
 		fighterList = new List<CharacterItem> ();
-		List<ConfigFighterRecord> configList = ConfigDataManager.configFighter.records;
-		int fighterNumber = configList.Count;
+		int fighterNumber = ConfigDataManager.configFighter.records.Count;
 		for (int i = 0; i < fighterNumber; i++) {
 			GameObject newItem = Instantiate (characterItem);
 			newItem.transform.SetParent (fighterListContent);
@@ -63,8 +62,7 @@ public class ArcadeView : View
 	/// duplicate handlers.
 	/// </summary>
 	void CheckUnlockData(){
-		List<ConfigFighterRecord> configList = ConfigDataManager.configFighter.records;
-		int fighterNumber = configList.Count;
+		int fighterNumber = ConfigDataManager.configFighter.records.Count;
 		for (int i = 0; i < fighterNumber; i++) {
 			// Copied into a local so each lambda captures its own index rather than the shared
 			// loop variable.
@@ -96,7 +94,7 @@ public class ArcadeView : View
 	/// </summary>
 	void OnChooseFighter(int chooseIndex){
 		ConfigFighterRecord fighterConfig = ConfigDataManager.configFighter.records [chooseIndex];
-        charImage.sprite = Resources.Load<Sprite>(string.Format("UI/Intro/{0}", fighterConfig.image));
+        charImage.sprite = Resources.Load<Sprite>(string.Format(GameConfig.INTRO_PATH, fighterConfig.image));
 		fighterList [currentIndex].SetChoosed (false);
 		fighterList[chooseIndex].SetChoosed (true);
 		currentIndex = chooseIndex;
@@ -110,8 +108,7 @@ public class ArcadeView : View
 		if (currentMap >= ConfigDataManager.configBattleMap.records.Count)
 			currentMap = 0;
 		SingletonMono<GameManager>.I.map = currentMap;
-		ConfigBattleMapRecord record = ConfigDataManager.configBattleMap.records [currentMap];
-		stageName.text = record.name;
+		stageName.text = ConfigDataManager.configBattleMap.records [currentMap].name;
 		SingletonMono<AudioManager>.I.PlaySound(MenuSoundIndex.CLICK);
 	}
 

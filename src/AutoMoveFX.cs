@@ -17,7 +17,6 @@ public class AutoMoveFX : MonoBehaviour
     /// </summary>
     private void Update()
     {
-        Vector3 nextMove = moveDirection * speed * Time.deltaTime;
-        m_trans.position += nextMove;
+        m_trans.position += moveDirection * speed * Time.deltaTime;
     }
 }

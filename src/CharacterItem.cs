@@ -17,7 +17,7 @@ public class CharacterItem : MonoBehaviour
 	/// isUnlocked is not read; the avatar loads from Resources under UI/MenuAvatar.
 	/// </summary>
 	public void ShowData(string image, bool isUnlocked) {
-		IMG_AVATAR.sprite = Resources.Load<Sprite>(string.Format("UI/MenuAvatar/{0}", image));
+		IMG_AVATAR.sprite = Resources.Load<Sprite>(string.Format(GameConfig.MENU_AVATAR_PATH, image));
 		IMG_AVATAR.gameObject.SetActive (true);
 	}
 

@@ -38,6 +38,6 @@ public class ConfigAIRecord {
 public class ConfigAI : BNDataTable<ConfigAIRecord> {
     public List<ConfigAIRecord> GetAiLevel(int difficult) {
         // Returns every row for the difficulty. The list is empty, not null, when no row matches.
-        return records.FindAll(s => s.diffcult == difficult);;
+        return records.FindAll(s => s.diffcult == difficult);
     }
 }

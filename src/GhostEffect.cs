@@ -26,7 +26,7 @@ public class GhostEffect : MonoBehaviour
     void Start()
     {
         m_Trans = transform;
-        effectPool = PoolManager.Pools["InGameEffect"];
+        effectPool = PoolManager.Pools[GameConfig.EFFECT_POOL_NAME];
         alpha = color.a;
     }
 
@@ -90,9 +90,9 @@ public class GhostEffect : MonoBehaviour
     {
         Transform ghost = effectPool.Spawn(ghostPrefabs);
         
-        ghost.transform.position = spriteRenderer.transform.position;
-        ghost.transform.localScale = spriteRenderer.transform.localScale;
-        ghost.transform.rotation = spriteRenderer.transform.rotation;
+        ghost.position = spriteRenderer.transform.position;
+        ghost.localScale = spriteRenderer.transform.localScale;
+        ghost.rotation = spriteRenderer.transform.rotation;
 
         SpriteRenderer trailPartRenderer = ghost.GetComponent<SpriteRenderer>();
         

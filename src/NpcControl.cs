@@ -78,7 +78,7 @@ public class NpcControl : BaseCharacter
         idleState = new NPCIdleState(this);
         moveState = new NPCMoveState(this);
         atkComboState = new NPCAtkComboState[6];
-        for (int i = 0; i < 4; i++)
+        for (int i = 0; i < GameConfig.MAX_ATK_COMBO; i++)
         {
             atkComboState[i] = new NPCAtkComboState(this, i);
         }
@@ -104,7 +104,7 @@ public class NpcControl : BaseCharacter
         //======load state Data===========
         idleState.LoadData();
         moveState.LoadData();
-        for (int i = 0; i < 4; i++)
+        for (int i = 0; i < GameConfig.MAX_ATK_COMBO; i++)
         {
             atkComboState[i].LoadData();
         }
@@ -180,8 +180,7 @@ public class NpcControl : BaseCharacter
     void ChangeAnimationController(string animatorController)
     {
         string path = string.Format("Animator/{0}", animatorController);
-        RuntimeAnimatorController runtime = (RuntimeAnimatorController)Resources.Load(path);
-        animator.runtimeAnimatorController = runtime;
+        animator.runtimeAnimatorController = (RuntimeAnimatorController)Resources.Load(path);
     }
 
     void Update()
@@ -204,7 +203,7 @@ public class NpcControl : BaseCharacter
         if (_oppenent._trans.position.x > _trans.position.x)
         {
             isFacingRight = true;
-            bodyTrans.localScale = new Vector3(1f, 1f, 1f);
+            bodyTrans.localScale = Vector3.one;
             if (moveHandler.isGrounded)
             {
                 tempNormal = Vector3.right;
@@ -243,7 +242,7 @@ public class NpcControl : BaseCharacter
         Vector3 tempNormal;
         if (_oppenent._trans.position.x > _trans.position.x)
         {
-            bodyTrans.localScale = new Vector3(1f, 1f, 1f);
+            bodyTrans.localScale = Vector3.one;
             tempNormal = _oppenent._trans.position - _trans.position;
         }
         else

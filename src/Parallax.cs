@@ -6,7 +6,7 @@ public class Parallax : MonoBehaviour
 
     public float speed = 0.5f;
 
-    private Vector2 offset = new Vector2(0, 0);
+    private Vector2 offset = Vector2.zero;
 
     void Start()
     {

@@ -78,7 +78,7 @@ public class PlayerControl : BaseCharacter {
         // stay null.
         atkComboState = new PlayerAtkComboState[6];
 
-        for (int i = 0; i < 4; i++) {
+        for (int i = 0; i < GameConfig.MAX_ATK_COMBO; i++) {
             atkComboState[i] = new PlayerAtkComboState(this, i);
         }
 
@@ -105,7 +105,7 @@ public class PlayerControl : BaseCharacter {
         idleState.LoadData();
         moveState.LoadData();
 
-        for (int i = 0; i < 4; i++) {
+        for (int i = 0; i < GameConfig.MAX_ATK_COMBO; i++) {
             atkComboState[i].LoadData();
         }
 
@@ -176,8 +176,7 @@ public class PlayerControl : BaseCharacter {
 
     void ChangeAnimationController(string animatorController) {
         string path = string.Format("Animator/{0}", animatorController);
-        RuntimeAnimatorController runtimeAnimatorController = (RuntimeAnimatorController)Resources.Load(path);
-        animator.runtimeAnimatorController = runtimeAnimatorController;
+        animator.runtimeAnimatorController = (RuntimeAnimatorController)Resources.Load(path);
     }
 
     #endregion
@@ -204,7 +203,7 @@ public class PlayerControl : BaseCharacter {
         Vector3 moveDir;
         if (_oppenent._trans.position.x > _trans.position.x) {
             isFacingRight = true;
-            bodyTrans.localScale = new Vector3(1f, 1f, 1f);
+            bodyTrans.localScale = Vector3.one;
 
             if (moveHandler.isGrounded) {
                 moveDir = Vector3.right;
@@ -237,7 +236,7 @@ public class PlayerControl : BaseCharacter {
     public void ForceFacingEnemy() {
         Vector3 moveDir;
         if (_oppenent._trans.position.x > _trans.position.x) {
-            bodyTrans.localScale = new Vector3(1f, 1f, 1f);
+            bodyTrans.localScale = Vector3.one;
             moveDir = _oppenent._trans.position - _trans.position;
         }
         else {

@@ -14,13 +14,13 @@ public class PrepareFightView : View {
 		base.Setup(viewParams);
 
 		ConfigFighterRecord player = ConfigDataManager.configFighter.records[SingletonMono<GameManager>.I.player];
-		p1Image.sprite = Resources.Load<Sprite>(string.Format("UI/Intro/{0}", player.image));
+		p1Image.sprite = Resources.Load<Sprite>(string.Format(GameConfig.INTRO_PATH, player.image));
 
 		ConfigFighterRecord enemy = ConfigDataManager.configFighter.records[SingletonMono<GameManager>.I.npc];
-		p2Image.sprite = Resources.Load<Sprite>(string.Format("UI/Intro/{0}", enemy.image));
+		p2Image.sprite = Resources.Load<Sprite>(string.Format(GameConfig.INTRO_PATH, enemy.image));
 
-		p1Image.GetComponent<RectTransform>().anchoredPosition = new Vector3(-250, 0);
-		p2Image.GetComponent<RectTransform>().anchoredPosition = new Vector3(250, 0);
+		p1Image.GetComponent<RectTransform>().anchoredPosition = new Vector2(-250, 0);
+		p2Image.GetComponent<RectTransform>().anchoredPosition = new Vector2(250, 0);
 	}
 
 	public override void WalkedIn()

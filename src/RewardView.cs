@@ -47,7 +47,7 @@ public class RewardView : View {
 			BTN_CLAIM.SetActive(true);
 			BTN_CLAIM_ADS.SetActive(true);
 
-			if(SingletonMono<DataManager>.I.saveData.rewardVideoView >= 5)
+			if(SingletonMono<DataManager>.I.saveData.rewardVideoView >= GameConfig.MAX_VIEW_ADS_REWARD)
 			{
 				BTN_CLAIM_ADS.SetActive(false);
 			}
@@ -70,7 +70,7 @@ public class RewardView : View {
 				BTN_MAIN_MENU.SetActive(false);
 				BTN_REPLAY.SetActive(false);
 
-				if(SingletonMono<DataManager>.I.saveData.rewardVideoView >= 5)
+				if(SingletonMono<DataManager>.I.saveData.rewardVideoView >= GameConfig.MAX_VIEW_ADS_REWARD)
 				{
 					BTN_CLAIM_ADS.SetActive(false);
 				}
@@ -114,9 +114,7 @@ public class RewardView : View {
 	{
 		SingletonMono<AudioManager>.I.PlaySound(MenuSoundIndex.CLICK);
 
-		int total = reward + bonus;
-
-		SingletonMono<DataManager>.I.AddZeni(total);
+		SingletonMono<DataManager>.I.AddZeni(reward + bonus);
 		SingletonMono<GameManager>.I.ClearToMenu();
 		SingletonMono<InGameManager>.I.ChangeScene();
 	}

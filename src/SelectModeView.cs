@@ -47,14 +47,11 @@ public class SelectModeView : View {
 
 	void ShowMode()
 	{
-		int gameMode = (int)currentGameMode;
-		int gameDif  = (int)currentDifficult;
-
-		int index = (gameDif * 4 + gameMode);
+		int index = (int)currentDifficult * 4 + (int)currentGameMode;
 
 		ConfigGameModeRecord mode = ConfigDataManager.configGameMode.GetRecord(index);
 		LBL_MODE_NAME.text = string.Format("{0} MODE", mode.name);
-		IMG_TRAINER.sprite = Resources.Load<Sprite>(string.Format("UI/Intro/{0}", mode.trainer_img));
+		IMG_TRAINER.sprite = Resources.Load<Sprite>(string.Format(GameConfig.INTRO_PATH, mode.trainer_img));
 		LBL_RULE.text = mode.rule;
 
 		LBL_DIFFICULT.text = string.Format("DIFFICULTY: {0}", currentDifficult.ToString());

@@ -27,7 +27,7 @@ public class ViewManager : SingletonMono<ViewManager>
     /// Far off-screen spot where a new view waits after Setup until its walk-in starts.
     /// </summary>
     Vector3 standByPos = new Vector3(-1000000f, 0f, 0f);
-    Vector3 originPos = new Vector3(0f, 0f, 0f);
+    Vector3 originPos = Vector3.zero;
 
     SpawnPool viewPool;
 
@@ -114,7 +114,7 @@ public class ViewManager : SingletonMono<ViewManager>
 
         currentViewIndex = viewID;
         paramSwitchView = viewParams;
-        this.switchAction = _switchAction;
+        switchAction = _switchAction;
 
         // Going back to the view on top of the history pops it; any other switch pushes the view
         // being left, so A to B to A gives an empty history.
